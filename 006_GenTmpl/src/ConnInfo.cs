@@ -69,7 +69,7 @@ public sealed class ConnInfo
 		return s;
 	}
 	/// <summary>
-	/// Returns an empty string for NONE and ORACLE, so callers must check for it.
+	/// Returns an empty string for NONE, so callers must check for it.
 	/// </summary>
 	public string MakeConString()
 	{
@@ -82,6 +82,11 @@ public sealed class ConnInfo
 				else
 					idPwd = $"user id={sUser};password={sPassword};";
 				return string.Format("server={0};Initial Catalog={1};{2}", sServer, sDatabase, idPwd);
+			case DBType.ORACLE:
+				// sServer is the Oracle service (TNS) name.
+				if (sUser.Length == 0)
+					return string.Format("Data Source={0};Integrated Security=yes;", sServer);
+				return string.Format("Data Source={0};User Id={1};Password={2};", sServer, sUser, sPassword);
 			case DBType.ACCESS:
 				return string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};", sFileName);
 			case DBType.EXCEL:

@@ -417,7 +417,7 @@ public sealed class Mask
         Int32 nList = list.Count;
         Double dMin = 0, dMax = 1000000;
         Int32 nDecimal = 2;
-        String fs = "{0}";
+        String fs = "{0:F}";
 
         if (nList >= 1 && list[0].Length > 0) Double.TryParse(list[0], out dMin);
         if (nList >= 2 && list[1].Length > 0) Double.TryParse(list[1], out dMax);
@@ -438,9 +438,8 @@ public sealed class Mask
                 size *= 10;
             dv += Convert.ToDouble(rand.Next(size)) / size;
         }
-        // Only CurrencyDecimalDigits is set, which "{0}" does not use. The output precision
-        // therefore comes from the random fraction, not from this setting.
-        ni.CurrencyDecimalDigits = nDecimal;
+        // "{0:F}" prints NumberDecimalDigits decimals, so the value shows the decimals asked for.
+        ni.NumberDecimalDigits = nDecimal;
         return string.Format(ni, fs, dv);
 
     }
@@ -493,11 +492,11 @@ public sealed class Mask
         DateTime dt = DateTime.Now;
         String vh, vm, vs, vms, vap;
         format = fmt;
-        // With an "AM" marker the hour is shown as (hour % 12) + 1, so hour 0 shows 01 and hour 13
-        // shows 02.
+        // With an "AM" marker the hour is shown on the 12-hour clock, so hour 0 shows 12 AM and
+        // hour 13 shows 01 PM.
         Boolean isAmPm = fmt.Contains("AM");
-        vap = dt.Hour > 12 ? "PM" : "AM";
-        vh = String.Format("{0:D2}", isAmPm ? (dt.Hour % 12) + 1 : dt.Hour);
+        vap = dt.Hour >= 12 ? "PM" : "AM";
+        vh = String.Format("{0:D2}", isAmPm ? (dt.Hour + 11) % 12 + 1 : dt.Hour);
         vm = String.Format("{0:D2}", dt.Minute);
         vs = String.Format("{0:D2}", dt.Second);
         vms = String.Format("{0:D3}", dt.Millisecond);
@@ -535,33 +534,31 @@ public sealed class Mask
         {
             Hm = Uh = Lh;
             if (Lm >= Um) Mm = Lm;
-            else Mm = Lm + rand.Next(Um - Lm);
+            else Mm = Lm + rand.Next(1 + Um - Lm);
         }
         else
         {
-            Hm = Lh + rand.Next(Uh - Lh);
-            // Both branches exclude the upper hour, because rand.Next is exclusive, so the upper
-            // hour is never produced when Lh < Uh.
+            // Both bounds are inclusive: the upper hour runs to the upper minute.
+            Hm = Lh + rand.Next(1 + Uh - Lh);
             if (Hm == Lh) Mm = Lm + rand.Next(60 - Lm);
-            else if (Lh == Uh) Mm = rand.Next(Um > 0 ? Um : 60);
+            else if (Hm == Uh) Mm = rand.Next(1 + Um);
             else Mm = rand.Next(60);
         }
         if (Hm == Lh && Mm == Lm)
         {
             Int32 crange = 60 - Ls;
-            if (Hm == Uh && Mm == Um && Us > Ls) crange = Us - Ls;
+            if (Hm == Uh && Mm == Um && Us >= Ls) crange = 1 + Us - Ls;
             Ms = Ls + rand.Next(crange);
         }
-        else if (Hm == Uh && Mm == Um && Us > 0) Ms = rand.Next(Us);
+        else if (Hm == Uh && Mm == Um) Ms = rand.Next(1 + Us);
         else Ms = rand.Next(60);
 
         h = Hm;
         m = Mm;
         s = Ms;
-        // Milliseconds range 0..998.
-        ms = rand.Next(999);
-        sAmpm = h > 12 ? "PM" : "AM";
-        sh = String.Format("{0:D2}", isAmPm ? (h % 12) + 1 : h);
+        ms = rand.Next(1000);
+        sAmpm = h >= 12 ? "PM" : "AM";
+        sh = String.Format("{0:D2}", isAmPm ? (h + 11) % 12 + 1 : h);
         sm = String.Format("{0:D2}", m);
         ss = String.Format("{0:D2}", s);
         sms = String.Format("{0:D3}", ms);
@@ -569,8 +566,8 @@ public sealed class Mask
         sTZ = "";
         if (isTZ)
         {
-            // rand.Next(1) is always 0, so the offset sign is always "-", and the hours run 0..10.
-            sTZ = String.Format("{0}{1}:00", (rand.Next(1) == 0) ? "-" : "+", rand.Next(11));
+            // The offset sign is "-" or "+", and the hours run 0..10.
+            sTZ = String.Format("{0}{1}:00", (rand.Next(2) == 0) ? "-" : "+", rand.Next(11));
         }
         return fmtHHMMSS.Replace("HH", sh).Replace("MM", sm).Replace("SS", ss).Replace("sss", sms).Replace("AM", sAmpm).Replace("zz", sTZ);
 
@@ -683,19 +680,17 @@ public sealed class Mask
         if (ylo >= ymin)
         {
             y = ymin = ylo;
-            m = mlo + (mlo >= mmax ? 0 : rand.Next(mmax - mlo));
+            m = mlo + (mlo >= mmax ? 0 : rand.Next(1 + mmax - mlo));
         }
         else
         {
             y = ylo + rand.Next(1 + ymin - ylo);
-            // When the year equals the lower year, months run from mlo to 11. December is
-            // reachable only in other years.
-            if (y == ylo) m = mlo + rand.Next(12 - mlo);
+            // When the year equals the lower year, months run from mlo to 12.
+            if (y == ylo) m = mlo + rand.Next(13 - mlo);
             else m = 1 + rand.Next(y == ymin && mmax > 0 ? mmax : 12);
         }
-        // When the date falls in the lower bound's month, days run from dlo up to one day short of
-        // the month's end.
-        if (y == ylo && m == mlo) d = dlo + rand.Next(DaysInMonth(m) - dlo);
+        // When the date falls in the lower bound's month, days run from dlo to the month's end.
+        if (y == ylo && m == mlo) d = dlo + rand.Next(1 + DaysInMonth(m) - dlo);
         else if (y == ymin && m == mmax) d = 1 + (dmax > 1 ? rand.Next(dmax) : 0);
         else d = 1 + rand.Next(DaysInMonth(m));
 
@@ -909,7 +904,7 @@ public sealed class Mask
     public static String DefLibraryPath()
     {
         String apppath = Application.ExecutablePath;
-        return Path.Combine(apppath.Substring(0, apppath.LastIndexOf('\\')), "library.mdb");
+        return Path.Combine(Path.GetDirectoryName(apppath), "library.mdb");
     }
 
     /// <summary>

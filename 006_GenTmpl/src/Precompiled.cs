@@ -36,10 +36,10 @@ public class Precompiled
 		{
 			case OP_CODE.OP_RINT:
 				if (iVal2 < iVal1)
-					iVal2 = iVal1 + 1;
-				// Upper bound is exclusive: from 5 to 10 gives 5..9; if to is below from the range
-				// becomes just from.
-				int i = Mask.rand.Next(iVal2 - iVal1) + iVal1;
+					iVal2 = iVal1;
+				// Both bounds are inclusive: from 5 to 10 gives 5..10; if to is below from the
+				// range becomes just from.
+				int i = Mask.rand.Next(iVal2 - iVal1 + 1) + iVal1;
 				return sVal.Length == 0 ? i.ToString() : string.Format(sVal, i);
 			case OP_CODE.OP_STRING:
 				if (iVal3 < iVal2)

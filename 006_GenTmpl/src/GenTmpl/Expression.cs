@@ -136,14 +136,13 @@ namespace GenTmpl
 						{
 							string tmp = "", s = mask.Value(-1, lex, ref tmp);
 							Push(new ExpOperand(s));
+							return;
 						}
-						break;
 					default:
 						break;
 				}
 
-			// Plain numbers are pushed here; after '+' or '-' a digit lexeme is pushed twice by
-			// these paths.
+			// Plain numbers are pushed here; the signed paths above have pushed theirs already.
 			if (char.IsDigit(lex[LexIdx])) Push(new ExpOperand(lex));
 		}
 
