@@ -48,7 +48,7 @@ namespace gencommon
 			list.Add (new OneGenerator("Department","$Lib(Departments)",false));
 			list.Add (new OneGenerator("Position","$Lib(Occupations)",false));
 			list.Add (new OneGenerator("Web Site","www.$Lib(Companies,Domain)",false));
-			list.Add (new OneGenerator("IP Address","$Rint(0,255).$Rint(0,255).$Rint(0,255).$Rint(0,255)",false));
+			list.Add (new OneGenerator("IP Address","$RInt(0,255).$RInt(0,255).$RInt(0,255).$RInt(0,255)",false));
 			list.Add (new OneGenerator("Month","$Lib(Months)",false));
 			list.Add (new OneGenerator("Color","$Lib(Colors)",false));
 			
@@ -173,8 +173,9 @@ namespace gencommon
 			string[] sa;
 			if (tmp.StartsWith("$RInt")) 
 			{
-                // Address starts with "$RInt" but also holds "$Lib", so it is left unparsed.
-                if (tmp.IndexOf("$Lib") > 0) return; // dependent values cannot be parsed
+                // Address starts with "$RInt" but also holds "$Lib", and IP Address holds four
+                // "$RInt" calls, so both are left unparsed.
+                if (tmp.IndexOf("$Lib") > 0 || tmp.IndexOf("$RInt", 5) > 0) return; // dependent values cannot be parsed
                 i = tmp.IndexOf('(');
 				if (i>0) 
 				{
@@ -391,10 +392,11 @@ namespace gencommon
 			}
 			if (pattern.StartsWith("$RDate")) return GeneratorSet.list[2].Name;
 			if (pattern.StartsWith("$RTime")) return GeneratorSet.list[3].Name;
-            if (pattern.Contains("(Companies,Domain)"))
-                return GeneratorSet.list[8].Name;
+            // Web Site is checked before e-mail, because both use "(Companies,Domain)".
             if (pattern.StartsWith("www.")) 
                 return GeneratorSet.list[20].Name;
+            if (pattern.Contains("(Companies,Domain)"))
+                return GeneratorSet.list[8].Name;
 
 			if (pattern.StartsWith("$Lib")) 
 			{
