@@ -11,7 +11,7 @@ namespace fgenerator
         public App()
         {
             // Runs in the constructor so these settings exist before MainWindow opens.
-            base.Initialize(Properties.Resources.PrName, "rfgen", LicData.SPRODUCT.C3AP_GENERAL, common3.LicData.LICTYPE.EVAL, common3.LicData.SERVLEVEL.STANDARD);
+            base.Initialize(fgenerator.Properties.Resources.PrName, "rfgen", LicData.SPRODUCT.C3AP_GENERAL, common3.LicData.LICTYPE.EVAL, common3.LicData.SERVLEVEL.STANDARD);
         }
     }
 }

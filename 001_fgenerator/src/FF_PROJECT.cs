@@ -309,15 +309,8 @@ protected override string DoLoad(string FileName)
         AddToRecent(FileName, "ffgen", "RightFileGen");
         IsUnsaved = false;
 
-        // Deserialization restores only data, so each column is rebound to the mask at its
-        // position and re-subscribed for change tracking.
-        for (int i = 0; i < data.items.Count; i++)
-        {
-            data.items[i].SetMask(mask, i);
-            mask.AddColumn(data.items[i].Name);
-
-            data.items[i].PropertyChanged += new PropertyChangedEventHandler(ItemChanged);
-        }
+        // Deserialization restores only data, so each column is rebound to the mask.
+        BindItems();
         NotifyAll();
     }
     catch (UnauthorizedAccessException x)
@@ -336,6 +329,29 @@ protected override string DoLoad(string FileName)
         return "";
     }
     return FileName;
+}
+/// <summary>
+/// Binds each column to a cleared mask at its position and subscribes it for change tracking.
+/// </summary>
+private void BindItems()
+{
+    mask.Initialize();
+    for (int i = 0; i < data.items.Count; i++)
+    {
+        data.items[i].SetMask(mask, i);
+        mask.AddColumn(data.items[i].Name);
+
+        data.items[i].PropertyChanged += new PropertyChangedEventHandler(ItemChanged);
+    }
+}
+/// <summary>
+/// Replaces the columns with those read from a structure or example file (PrData.ImportStructure).
+/// </summary>
+public void ImportStructure(string fileName, bool bExample)
+{
+    data.ImportStructure(fileName, bExample);
+    BindItems();
+    IsUnsaved = true;
 }
 private string Pad(int idx, string source)
 {
@@ -407,6 +423,8 @@ public void Run(BackgroundWorker bgw)
             mask.AddColumn(data.items[i].Name);
             if (data.fmt == OutFileFormat.FF_FIXED)
             {
+                // Each column's options start empty, so no option of an earlier column is taken.
+                opt = new GeneratorOptions();
                 GeneratorSet.OptionsByPattern(data.items[i].Pattern, ref opt);
 
                 switch (data.items[i].Type)
@@ -418,11 +436,14 @@ public void Run(BackgroundWorker bgw)
                         break;
                     case "Date":
                     case "Time":
-                        widths.Add(opt.Format.Length);
+                        // A pattern without a format writes the engine's default one.
+                        widths.Add(opt.Format.Length > 0 ? opt.Format.Length : (data.items[i].Type == "Date" ? "DD.MM.YYYY" : "HH:MM:SS").Length);
                         break;
                     case "Integer":
                     case "Number":
-                        long maxval = Convert.ToInt32(opt.nTo);
+                        // A pattern without a whole upper bound, such as "$RInt()", counts as 0.
+                        long maxval;
+                        Int64.TryParse(opt.nTo, out maxval);
                         if (maxval == 0)
                             widths.Add(10);
                         else

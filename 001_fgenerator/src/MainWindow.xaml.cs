@@ -118,7 +118,8 @@ namespace fgenerator
 			// updated here; the requery re-enables Run and disables Break.
 			isInRun = false;
 			mProgress.Visibility = Visibility.Collapsed;
-			C3Settings.log.Write(Ready.Text = e.Cancelled ? Properties.Resources.Cancelled: project.msgResult);
+			// A run that failed, such as on a mistyped pattern, shows and logs its error.
+			C3Settings.log.Write(Ready.Text = e.Error != null ? e.Error.Message : e.Cancelled ? Properties.Resources.Cancelled: project.msgResult);
 
 			CommandManager.InvalidateRequerySuggested();
 			// The trial-limit dialog appears after the first completed run only, and a pending
@@ -185,7 +186,8 @@ namespace fgenerator
 			EdIP.Owner = this;
 			if(EdIP.ShowDialog() == true)
 			{
-				project.data.ImportStructure(EdIP.FileName, EdIP.IsExample);
+				project.ImportStructure(EdIP.FileName, EdIP.IsExample);
+				SetTitle(true);
 			}
 		}
 		private void PrExport(object sender, ExecutedRoutedEventArgs e)

@@ -951,7 +951,7 @@ public sealed class GenException : Exception
     public String text;
     public Int32 code;
 
-    public GenException(String src, String txt, Int32 rc)
+    public GenException(String src, String txt, Int32 rc) : base(txt)
     {
         code = rc;
         source = src;
