@@ -35,15 +35,14 @@ namespace fscrambler
             NoScramble = true;
             base.Name = nm;
             string sType = "";
-            // IndexOf > 0 matches only when "Time" or "Date" appears after the first character. A
-            // name that starts with it, like "DateOfBirth", gets no type hint.
-            if (base.Name.IndexOf("Time") > 0)
+            // "Time" or "Date" anywhere in the name, "DateOfBirth" too, gives the type hint.
+            if (base.Name.IndexOf("Time") >= 0)
             {
                 sType = "time";
             }
-            // Runs after the Time check, so a name holding both words, like "UpdateTime", ends up
-            // typed as "date".
-            if (base.Name.IndexOf("Date") > 0)
+            // Runs after the Time check, so a name holding both words, like "DateTime", ends up
+            // typed as "date". The search is case-sensitive, so "UpdateTime" stays "time".
+            if (base.Name.IndexOf("Date") >= 0)
             {
                 sType = "date";
             }
