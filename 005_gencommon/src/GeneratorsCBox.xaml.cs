@@ -103,6 +103,28 @@ namespace gencommon
         }
     }
 
+    /// <summary>
+    /// Binds a value, such as a column's Generator or Type, to a list's choice. A value that the
+    /// list does not hold leaves it without a choice; that empty choice is not written back, so
+    /// the column keeps its value (and its pattern).
+    /// </summary>
+    public class ChoiceConverter : IValueConverter
+    {
+        public static readonly ChoiceConverter Instance = new ChoiceConverter();
+
+        public object Convert(object value, Type targetType, object parameter,
+            System.Globalization.CultureInfo culture)
+        {
+            return value;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter,
+            System.Globalization.CultureInfo culture)
+        {
+            return value ?? Binding.DoNothing;
+        }
+    }
+
     public partial class GeneratorsCBox : ComboBox
     {
         private GenOptionsPanel panel; 
