@@ -57,7 +57,7 @@ public class TemplateTests
 	[Fact]
 	public void RandomTimesCoverTheRange()
 	{
-		string[] times = Engine.Column(1000, "$RTime(HH:MM:SS,10:58:00,11:01:30)");
+		string[] times = Engine.Column(3000, "$RTime(HH:MM:SS,10:58:00,11:01:30)");
 		AllMatch(@"10:5[89]:\d\d|11:00:\d\d|11:01:([0-2]\d|30)", times);
 		Assert.Contains(times, t => t.StartsWith("11:01:"));
 		Assert.Contains("11:01:30", times);
@@ -113,7 +113,10 @@ public class TemplateTests
 		AllMatch(@"[A-Z]{2}|\d\d", ifr);
 		Assert.InRange(ifr.Count(v => char.IsLetter(v[0])), 30, 90);
 		AllMatch("", Engine.Column(10, "$Ifr(0,x)"));
-		Assert.Contains(file, Engine.Column(30, "$Blob(" + Engine.Dir + ")"));
+		string blobs = Path.Combine(Engine.Dir, "blobs");
+		Directory.CreateDirectory(blobs);
+		File.WriteAllText(Path.Combine(blobs, "a.bin"), "a");
+		Assert.Equal(new[] { Path.Combine(blobs, "a.bin") }, Engine.Column(5, "$Blob(" + blobs + ")").Distinct());
 	}
 
 	[Fact]
