@@ -52,6 +52,14 @@ public class TemplateTests
 		string[] pinned = Engine.Column(500, "$RDate(YYYY/MM/DD,2020/01/01,2020/03/31)");
 		Assert.Contains(pinned, d => d.StartsWith("2020/03/"));
 		AllMatch(@"\d\d-\d\d-\d\d", Engine.Column(10, "$RDate(DD-MM-YY)"));
+		string[] month = Engine.Column(300, "$RDate(DD.MM.YYYY,01.01.2020,05.01.2020)");
+		AllMatch(@"0[1-5]\.01\.2020", month);
+		Assert.Contains("05.01.2020", month);
+		string[] names = Engine.Column(300, "$RDate(DD-mon-YYYY,28-Feb-2000,02-MAR-2000)");
+		AllMatch(@"(2[89]-feb|0[12]-mar)-2000", names);
+		Assert.Contains("02-mar-2000", names);
+		AllMatch(@"\d\d-(JAN|FEB|MAR|APR|MAY|JUN|JUL|AUG|SEP|OCT|NOV|DEC)-\d{4}", Engine.Column(50, "$RDate(DD-MON-YYYY)"));
+		AllMatch(@"\d\d\.\d\d\.200\d", Engine.Column(20, "$RDate(,01.01.2000,31.12.2009)"));
 	}
 
 	[Fact]
@@ -68,6 +76,7 @@ public class TemplateTests
 		AllMatch("12:[0-5]\\d AM", Engine.Column(30, "$RTime(HH:MM AM,00:00,00:59)"));
 		AllMatch("12:[0-5]\\d PM", Engine.Column(30, "$RTime(HH:MM AM,12:00,12:59)"));
 		AllMatch("01:[0-5]\\d PM", Engine.Column(30, "$RTime(HH:MM AM,13:00,13:59)"));
+		AllMatch(@"(0[89]|1[0-6]):\d\d:\d\d|17:00:00", Engine.Column(30, "$RTime(,08:00:00,17:00:00)"));
 	}
 
 	[Fact]
@@ -134,6 +143,9 @@ public class TemplateTests
 		Assert.Equal("Can't open Connection.", Engine.Error("$Table(NoSuchTable,Name)"));
 		Assert.Equal("Need 3 parameters for function 'AccessData'.", Engine.Error("$MSAccess(x.mdb,t)"));
 		Assert.Equal("Cant find closing quote for column name.", Engine.Error("@x"));
+		Assert.Equal("Unknown or misspelled column '0'.", Engine.Error("@0"));
+		Assert.Equal("Unknown or misspelled column '2'.", Engine.Error("@2"));
+		Assert.Equal("Unknown or misspelled column 'x'.", Engine.Error("@'x'"));
 		Assert.Equal("Parser expects ')' after expression.", Assert.Throws<GenException>(() => Engine.One("$$((1+2 3))")).text);
 	}
 }

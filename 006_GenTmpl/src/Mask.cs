@@ -233,7 +233,7 @@ public sealed class Mask
                     return (preValue ? valsP[i] : valsC[i]).ToString();
                 }
             }
-            throw new GenException(GenTmpl.GenTmpl.COLUMN, String.Format(GenTmpl.GenTmpl.COL_NOT_FOUND_NAME, sList), 103);
+            throw new GenException(GenTmpl.GenTmpl.COLUMN, String.Format(GenTmpl.GenTmpl.BAD_COLUMN, sList), 103);
         }
         else
         {
@@ -247,16 +247,16 @@ public sealed class Mask
                 while (idx + 1 < templ.Length && Char.IsDigit(templ[++idx]))
                     sList += templ[idx];
                 if (idx + 1 < templ.Length) idx--;
-                // Convert.ToInt16 throws OverflowException above 32767. "@0" gives col = -1, which
-                // passes the check below and then makes the list indexer throw.
+                // Convert.ToInt16 throws OverflowException above 32767. "@0" is not found, as a
+                // number past the last column is not.
                 Int32 col = Convert.ToInt16(sList) - 1;
-                if (col < valsP.Count)
+                if (col >= 0 && col < valsP.Count)
                 {
                     fmt = valsF[col];
                     return (preValue ? valsP[col] : valsC[col]).ToString();
                 }
                 else
-                    throw new GenException(GenTmpl.GenTmpl.COLUMN, String.Format(GenTmpl.GenTmpl.COL_NOT_FOUND_NUM, col), 103);
+                    throw new GenException(GenTmpl.GenTmpl.COLUMN, String.Format(GenTmpl.GenTmpl.BAD_COLUMN, sList), 103);
             }
         }
         throw new GenException(GenTmpl.GenTmpl.COLUMN, GenTmpl.GenTmpl.NO_COL_QUOTE, 12);
@@ -518,7 +518,7 @@ public sealed class Mask
         Int32 Hm, Mm, Ms, Lh, Lm, Ls, Uh, Um, Us;
         Int32 h, m, s, ms;
         String sh, sm, ss, sms, sTZ;
-        String fmtHHMMSS = nList >= 1 ? list[0] : "HH:MM:SS";
+        String fmtHHMMSS = nList >= 1 && list[0] != "" ? list[0] : "HH:MM:SS";
         String sLower = nList >= 2 ? list[1] : "00:00:00";
         String sUpper = nList >= 3 ? list[2] : "23:59:59";
         format = fmtHHMMSS;
@@ -573,10 +573,13 @@ public sealed class Mask
 
     }
 
+    private static readonly String[] MonthNames = CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames;
+
     /// <summary>
     /// Reads day, month and year the same way as ScanTime. A day or month that is not a number
     /// gives 1. Two-digit years below 30 become 20xx and the rest 19xx, so "45" gives 1945;
-    /// four-digit years of 100 or more are kept. Returns whether the format uses "YYYY".
+    /// four-digit years of 100 or more are kept. A month written "mon" or "MON" is read as its
+    /// English three-letter name in any case. Returns whether the format uses "YYYY".
     /// </summary>
     public static Boolean ScanDate(String str, String fmt, out Int32 d, out Int32 m, out Int32 y)
     {
@@ -587,6 +590,8 @@ public sealed class Mask
             if (!Int32.TryParse(str.Substring(idx, 2), out d)) d = 1;
         if ((idx = fmt.IndexOf("MM")) >= 0 && idx + 1 < str.Length)
             if (!Int32.TryParse(str.Substring(idx, 2), out m)) m = 1;
+        if ((idx = fmt.IndexOf("mon", StringComparison.OrdinalIgnoreCase)) >= 0 && idx + 2 < str.Length)
+            m = 1 + Math.Max(0, Array.FindIndex(MonthNames, n => String.Compare(n, str.Substring(idx, 3), true) == 0));
         if ((idx = fmt.IndexOf(isLong ? "YYYY" : "YY")) >= 0 && idx + (isLong ? 3 : 1) < str.Length)
         {
             if (!Int32.TryParse(str.Substring(idx, isLong ? 4 : 2), out y)) y = 0;
@@ -656,7 +661,7 @@ public sealed class Mask
         Int32 mmax, mlo;
         Int32 dmax, dlo;
         Int32 y, m, d;
-        String sfmt = nList >= 1 ? list[0] : "DD.MM.YYYY";
+        String sfmt = nList >= 1 && list[0] != "" ? list[0] : "DD.MM.YYYY";
         String sLower = nList >= 2 ? list[1] : "";
         String sUpper = nList >= 3 ? list[2] : "";
         Boolean isLong = ScanDate(sLower, sfmt, out dlo, out mlo, out ylo);
@@ -689,8 +694,9 @@ public sealed class Mask
             if (y == ylo) m = mlo + rand.Next(13 - mlo);
             else m = 1 + rand.Next(y == ymin && mmax > 0 ? mmax : 12);
         }
-        // When the date falls in the lower bound's month, days run from dlo to the month's end.
-        if (y == ylo && m == mlo) d = dlo + rand.Next(1 + DaysInMonth(m) - dlo);
+        // When the date falls in the lower bound's month, days run from dlo to the month's end, or
+        // to dmax when the upper bound is in the same month.
+        if (y == ylo && m == mlo) d = dlo + rand.Next(1 + (y == ymin && m == mmax && dmax >= dlo ? dmax : DaysInMonth(m)) - dlo);
         else if (y == ymin && m == mmax) d = 1 + (dmax > 1 ? rand.Next(dmax) : 0);
         else d = 1 + rand.Next(DaysInMonth(m));
 
@@ -699,7 +705,8 @@ public sealed class Mask
         vm = String.Format("{0:D2}", m);
         if (isLong) sfmt = sfmt.Replace("YYYY", String.Format("{0:D4}", y));
         else sfmt = sfmt.Replace("YY", String.Format("{0:D2}", y % 100));
-        return sfmt.Replace("MM", vm).Replace("DD", vd);
+        String mon = m >= 1 && m <= 12 ? MonthNames[m - 1] : vm;
+        return sfmt.Replace("MM", vm).Replace("DD", vd).Replace("mon", mon.ToLower()).Replace("MON", mon.ToUpper());
     }
 
     /// <summary>
