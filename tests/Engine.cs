@@ -13,6 +13,13 @@ static class Engine
 	public static readonly string Dir = Path.GetDirectoryName(new Uri(typeof(Engine).Assembly.CodeBase).LocalPath);
 	public static readonly string Library = Path.Combine(Dir, "library.mdb");
 
+	// Every mask reads the library that a mask was last given, the programs' own masks included,
+	// which look beside the test host.
+	static Engine()
+	{
+		NewMask();
+	}
+
 	public static Mask NewMask(params string[] columns)
 	{
 		Mask mask = new Mask();

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Serialization;
 using common3;
 using gencommon;
 using Xunit;
@@ -32,14 +35,39 @@ public class GeneratorTests
 	[InlineData("Random Time", "$RTime(HH:MM:SS,08:00:00,17:30:00)")]
 	[InlineData("Phone", "\\(NNN\\) NNN NNNN")]
 	[InlineData("Random Number", "$Unique($RInt(1,50))")]
+	[InlineData("Random String", "$Unique(A{5:10})")]
+	[InlineData("Full Name", "$Unique($Lib(FullNames))")]
+	[InlineData("ZIP Code", "$Unique(NNNNN)")]
 	public void OptionsComeFromAndGoBackToThePattern(string generator, string pattern)
 	{
 		pattern = pattern.Replace("LOCAL", C3Globals.LocalTimeFormat());
 		GeneratorOptions opts = new GeneratorOptions();
 		GeneratorSet.OptionsByPattern(pattern, ref opts);
-		opts.IsUnique = GeneratorSet.opts.IsUnique;
 		Assert.Equal(pattern, GeneratorSet.OptionsToPattern(generator, opts));
 		Assert.Equal(generator, GeneratorSet.GeneratorByPattern(pattern));
+	}
+
+	[Fact]
+	public void OptionsFollowOnlyTheLatestPattern()
+	{
+		GeneratorSet.opts.IsUnique = false;
+		GeneratorOptions opts = new GeneratorOptions();
+		GeneratorSet.OptionsByPattern("$Unique($RFloat(,100,2))", ref opts);
+		Assert.False(GeneratorSet.opts.IsUnique);
+		GeneratorSet.OptionsByPattern("$RInt(1,50)", ref opts);
+		Assert.Equal("$RInt(1,50)", GeneratorSet.OptionsToPattern("Random Number", opts));
+		opts.nFrom = "50";
+		opts.nTo = "10";
+		Assert.Equal("$RInt(50,50)", GeneratorSet.OptionsToPattern("Random Number", opts));
+		opts.Digits = "1";
+		Assert.Equal("$RFloat(50,50,1)", GeneratorSet.OptionsToPattern("Random Number", opts));
+		opts.IsUnique = true;
+		Assert.Equal("", GeneratorSet.OptionsToPattern("Custom Generator", opts));
+		foreach (string format in GeneratorSet.DateFormats)
+		{
+			Assert.Single(Regex.Matches(format, "MM|mon", RegexOptions.IgnoreCase));
+			Assert.Matches("^" + Regex.Replace(format, "[A-Za-z]", @"\w") + "$", Engine.One("$RDate(" + format + ")"));
+		}
 	}
 
 	[Fact]
@@ -112,5 +140,12 @@ public class GeneratorTests
 		Assert.Equal("$RInt()", n.Pattern);
 		Assert.Empty(n.Samples);
 		Assert.Equal("", n.Sample);
+		n.SetMask(Engine.NewMask("Qty"), 0);
+		n.Pattern = "$Nope()";
+		XmlAttributeOverrides noWpf = new XmlAttributeOverrides();
+		noWpf.Add(typeof(ColumnDef), "Sizable", new XmlAttributes { XmlIgnore = true });
+		StringWriter saved = new StringWriter();
+		new XmlSerializer(typeof(ColumnDef), noWpf).Serialize(saved, n);
+		Assert.DoesNotContain("Samples", saved.ToString());
 	}
 }

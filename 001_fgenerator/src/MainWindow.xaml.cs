@@ -73,6 +73,7 @@ namespace fgenerator
 			{
 				InSelection = true;
 				GeneratorSet.OptionsByPattern(project.Pattern(ColumnsList.SelectedIndex), ref GeneratorSet.list[GeneratorName.SelectedIndex].opts);
+				GeneratorSet.opts.IsUnique = GeneratorSet.list[GeneratorName.SelectedIndex].opts.IsUnique;
 				InSelection = false;
 			}
 		}

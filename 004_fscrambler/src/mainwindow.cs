@@ -76,6 +76,7 @@ namespace fscrambler
 				InSelection = true;
 				string thePattern = project.data.columns[ColumnList.SelectedIndex].Pattern;
 				GeneratorSet.OptionsByPattern(thePattern, ref GeneratorSet.list[GeneratorName.SelectedIndex].opts);
+				GeneratorSet.opts.IsUnique = GeneratorSet.list[GeneratorName.SelectedIndex].opts.IsUnique;
 				InSelection = false;
 			}
 		}

@@ -82,6 +82,7 @@ public class ColumnDef : INotifyPropertyChanged
     /// <summary>
     /// Samples for the column with current pattern
     /// </summary>
+    [XmlIgnore]
     public ObservableCollection<string> Samples
     {
         get

@@ -73,7 +73,7 @@ namespace gencommon
 			DateFormats.Add("DD.MM.YYYY");
 			DateFormats.Add("MM.DD.YYYY");
 			DateFormats.Add("DD.MM.YY");
-			DateFormats.Add("MM.DD.MM.YY");
+			DateFormats.Add("MM.DD.YY");
 			DateFormats.Add("YYYY.MM.DD");
 			DateFormats.Add("MM/DD/YYYY");
 			DateFormats.Add("DD-mon-YYYY");
@@ -156,17 +156,19 @@ namespace gencommon
 		public static void OptionsByPattern(string pattern,ref GeneratorOptions opts)
 		{		
             string tmp;
-			// The "$Unique(" prefix is stripped here. The closing ')' left over is removed later
-			// by TrimEnd(')'), which drops every trailing ')'.
-			if (pattern.StartsWith("$Unique("))
+			// Options that the pattern does not give keep no value of an earlier pattern.
+			opts.nFrom = opts.nTo = opts.Format = opts.Digits = opts.Width = "";
+			opts.ShowZeros = opts.DateWithTime = false;
+			// The "$Unique(" prefix and its closing ')' are stripped here.
+			if (pattern.StartsWith("$Unique(") && pattern.EndsWith(")"))
             {
-                tmp = pattern.Substring("$Unique(".Length);
-                GeneratorSet.opts.IsUnique = true;
+                tmp = pattern.Substring("$Unique(".Length, pattern.Length - "$Unique(".Length - 1);
+                opts.IsUnique = true;
             }
             else
             {
                 tmp = pattern;
-                GeneratorSet.opts.IsUnique = false;
+                opts.IsUnique = false;
             }
 			
 			int i;
@@ -284,8 +286,8 @@ namespace gencommon
 		          
 		public static string OptionsToPattern(string gen,GeneratorOptions opts)
 		{
-			// Output depends only on gen and opts. A generator with no case below yields "", or
-			// "$Unique()" when unique is set.
+			// Output depends only on gen and opts. A generator with no case below yields its own
+			// pattern, which is wrapped in "$Unique()" when unique is set and it is not empty.
 			short n=0;
 			int i=0,j=0;
 			string res="";
@@ -304,7 +306,7 @@ namespace gencommon
 						// one.
 						if (nto<nfrom) nto=nfrom;
 						res=string.Format("$RFloat({0},{1},{2})",
-						                  (nfrom!=0)?opts.nFrom:"",(nto!=0)?opts.nTo:"",n);					
+						                  (nfrom!=0)?opts.nFrom:"",(nto!=0)?(nto==nfrom?opts.nFrom:opts.nTo):"",n);					
 						} else {
 						
 						Int32.TryParse(opts.nFrom,out i);
@@ -313,7 +315,7 @@ namespace gencommon
 						// For example, from 1, to 50 and width 3 gives "$RInt(1,50,{0:D3})". The
 						// doubled braces keep "{0:D3}" literal.
 						string W=(opts.ShowZeros)?string.Format(",{{0:D{0}}}",opts.Width):"";
-						res=string.Format("$RInt({0},{1}{2})",(i!=0)?opts.nFrom:"",(j!=0)?opts.nTo:"",W);
+						res=string.Format("$RInt({0},{1}{2})",(i!=0)?opts.nFrom:"",(j!=0)?(j==i?opts.nFrom:opts.nTo):"",W);
 					} break;
 				case "Random String": 
 					Int32.TryParse(opts.lFrom,out i);
@@ -334,8 +336,10 @@ namespace gencommon
 					break;
 				case "Phone" : 
 					res=opts.Format; break;
+				default:
+					res=PatternByGenerator(gen); break;
 			}
-			if (opts.IsUnique)
+			if (opts.IsUnique && res.Length>0)
 				return "$Unique("+res+")";
 			
 			return res;
@@ -373,8 +377,8 @@ namespace gencommon
 		{
 			// $Unique
 			string pattern;
-			if (sPattern.StartsWith("$Unique(")) 
-				pattern = sPattern.Substring("$Unique(".Length);
+			if (sPattern.StartsWith("$Unique(") && sPattern.EndsWith(")")) 
+				pattern = sPattern.Substring("$Unique(".Length, sPattern.Length - "$Unique(".Length - 1);
 			else 
                 pattern=sPattern;
 			
