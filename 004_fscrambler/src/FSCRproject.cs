@@ -641,8 +641,9 @@ namespace fscrambler
                             }
                             else
                             {
-                                // Each column index has its own generator slot in m. lasterr
-                                // collects generator errors over the whole run.
+                                // m keeps the generators of the first row for the rows after
+                                // it (EndOfRow below). lasterr collects generator errors over
+                                // the whole run.
                                 string ss = m.Value(i, csc.Pattern, ref lasterr);
                                 sb.Append(ss);
                                 // Each scrambled cell adds one report row: the row number, the
@@ -655,6 +656,7 @@ namespace fscrambler
                             }
                         }
                         sb.Append("\r\n");
+                        m.EndOfRow();
                         // The buffer is flushed at 48 KB, before it reaches the 64 KB initial
                         // capacity.
                         if (sb.Length >= 49152)

@@ -129,6 +129,9 @@ namespace fscrambler
 		protected override void PostLoadAction ()
 		{
 			ColumnList	.ItemsSource =  project.data.columns;
+			// The project's columns are those of its own source, so only a source changed
+			// afterwards makes PageChanged read them again.
+			sett.LastSourceFile = project.SourceFile;
 		}
 
 		void SelectSourceFile(object sender, RoutedEventArgs e)
@@ -165,8 +168,9 @@ namespace fscrambler
 		void PageChanged(object sender, SelectionChangedEventArgs e)
 		{
 			if(!inReload && Tabs.SelectedIndex == 1) {
-				// The column list is read again only when the source file differs from the last
-				// one saved in settings (ignoring case) or when no columns are loaded yet.
+				// The column list is read again only when the source file differs from the one
+				// recorded when the project was taken or last read (ignoring case), or when no
+				// columns are loaded yet.
 				if(String.Compare(sett.LastSourceFile, project.SourceFile, true) != 0 || project.data.columns.Count == 0) {
 					// data source was changed, re-read metadata
 					inReload = true;
