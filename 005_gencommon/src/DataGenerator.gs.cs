@@ -149,6 +149,17 @@ namespace gencommon
 
 
         /// <summary>
+        /// The pattern inside "$Unique(...)", without the prefix and its closing ')', or the
+        /// pattern itself when it is not wrapped.
+        /// </summary>
+		static string WithoutUnique(string pattern)
+		{
+			if (pattern.StartsWith("$Unique(") && pattern.EndsWith(")"))
+				return pattern.Substring("$Unique(".Length, pattern.Length - "$Unique(".Length - 1);
+			return pattern;
+		}
+
+        /// <summary>
         /// Set options initially by pattern during initialization form with pattern 
         /// </summary>
         /// <param name="pattern">Pattern passed</param>
@@ -159,17 +170,8 @@ namespace gencommon
 			// Options that the pattern does not give keep no value of an earlier pattern.
 			opts.nFrom = opts.nTo = opts.Format = opts.Digits = opts.Width = "";
 			opts.ShowZeros = opts.DateWithTime = false;
-			// The "$Unique(" prefix and its closing ')' are stripped here.
-			if (pattern.StartsWith("$Unique(") && pattern.EndsWith(")"))
-            {
-                tmp = pattern.Substring("$Unique(".Length, pattern.Length - "$Unique(".Length - 1);
-                opts.IsUnique = true;
-            }
-            else
-            {
-                tmp = pattern;
-                opts.IsUnique = false;
-            }
+			tmp = WithoutUnique(pattern);
+			opts.IsUnique = tmp != pattern;
 			
 			int i;
 			string[] sa;
@@ -375,12 +377,7 @@ namespace gencommon
         /// </summary>
 		public static string GeneratorByPattern(string sPattern)
 		{
-			// $Unique
-			string pattern;
-			if (sPattern.StartsWith("$Unique(") && sPattern.EndsWith(")")) 
-				pattern = sPattern.Substring("$Unique(".Length, sPattern.Length - "$Unique(".Length - 1);
-			else 
-                pattern=sPattern;
+			string pattern = WithoutUnique(sPattern);
 			
 			// Address is checked first because its pattern starts with "$RInt" and contains
 			// "$Lib(Streets)". Later checks would report it as Random Number or Street.
