@@ -37,8 +37,8 @@ public class FileScramblerTests
 
 		Assert.Equal("F1,F2,F3", Names(Reload("a,b,c\r\nd,e,f\r\n", FSCRproject.FileFormats.FF_SCV, "", false)));
 		Assert.Equal("Id,Amount", Names(Reload("Id;Amount\n1;2\n", FSCRproject.FileFormats.FF_CUSTOM, ";", true)));
-		Assert.Equal("A,C", Names(Reload("A\t\tC\n", FSCRproject.FileFormats.FF_CUSTOM, "", true)));
-		Assert.Equal("A,B", Names(Reload("A|B|\n", FSCRproject.FileFormats.FF_CUSTOM, "|", true)));
+		Assert.Equal("A,F2,C", Names(Reload("A\t\tC\n", FSCRproject.FileFormats.FF_CUSTOM, "", true)));
+		Assert.Equal("A,B,F3", Names(Reload("A|B|\n", FSCRproject.FileFormats.FF_CUSTOM, "|", true)));
 
 		p.SourceFile = Path.Combine(Engine.Dir, "empty.txt");
 		File.WriteAllText(p.SourceFile, "");

@@ -294,11 +294,10 @@ namespace fscrambler
 			}
 			catch (Exception ex)
             {
-                // A failed save removes the partial file. The path is still returned, so the
-                // caller cannot tell the save failed from the return value.
+                // A failed save removes the partial file, and the empty return tells the caller.
                 if (File.Exists(FileName)) File.Delete(FileName);
                 MessageBox.Show(ex.ToString(), ex.Message);
-                return FileName;
+                return "";
             }
 		}
 
@@ -307,11 +306,10 @@ namespace fscrambler
 			try
             {
                 if (xmlgen == null) xmlgen = new XmlSerializer(typeof(Data));
-                StreamReader stm = new StreamReader(FileName);
+                using (StreamReader stm = new StreamReader(FileName))
 				// Replaces the whole Data object. The columns are rebuilt from the file, so mask
 				// registration and change handlers must be attached again below.
 				data = (Data)xmlgen.Deserialize(stm);
-				stm.Close();
                 for (int i = 0; i < data.columns.Count; i++)
                 {
                     // SetMask uses the position i, so generator slots follow column order.
@@ -462,10 +460,9 @@ namespace fscrambler
                     for (int i = 0; i < tok.Length; i++)
                     {
                         string tk;
-                        // With no header, columns are named F1, F2 and so on, starting at 1.
-                        tk = FileHasHeader ? tok[i] : string.Format("F{0}", i + 1);
-                        // Empty header fields are skipped. SetMask still gets the field position
-                        // i, so later columns keep their original index in the mask.
+                        // With no header, or an empty header field, columns are named F1, F2 and
+                        // so on, starting at 1, so each field of a row has its column.
+                        tk = FileHasHeader && tok[i].Length > 0 ? tok[i] : string.Format("F{0}", i + 1);
                         if (tk != null && tk.Length > 0)
                         {
                             ColumnProperties cp = new ColumnProperties(tk);
@@ -551,6 +548,7 @@ namespace fscrambler
             {
                 FileInfo fsrc = new FileInfo(SourceFile);
                 long nLines = 0;
+                long nWritten = 0;
                 StringBuilder sb = new StringBuilder(65536);
 
                 if (aw.Begin(TargetFile, false, C3Settings.log) == false)
@@ -618,6 +616,7 @@ namespace fscrambler
 							if (bgw.CancellationPending == true)
 							{
                                 aw.Shutdown();
+                                if (ReportFile.Length > 0) html.End(true);
 								return;
 							}
 							// The result is clamped to 100 because the estimate can be low.
@@ -656,6 +655,7 @@ namespace fscrambler
                             }
                         }
                         sb.Append("\r\n");
+                        nWritten++;
                         m.EndOfRow();
                         // The buffer is flushed at 48 KB, before it reaches the 64 KB initial
                         // capacity.
@@ -678,10 +678,10 @@ namespace fscrambler
                     TimeSpan tss = DateTime.Now - dtt;
                     aw.Shutdown();
                     stm.Close();
-                    // The rate uses nLines, which includes skipped rows and the row that stopped
-                    // the loop at the demo limit.
-                    string passed = tss.TotalMilliseconds > 0 ? (string.Format("  {0:N0} rows/sec.", nLines * 1000 / tss.TotalMilliseconds)) : ("");
-                    msgResult = string.Format("Done. {0} rows, {1}", nLines, passed);
+                    // The count and the rate are of the rows written, not of those skipped or
+                    // cut off at the demo limit.
+                    string passed = tss.TotalMilliseconds > 0 ? (string.Format("  {0:N0} rows/sec.", nWritten * 1000 / tss.TotalMilliseconds)) : ("");
+                    msgResult = string.Format("Done. {0} rows, {1}", nWritten, passed);
                 }
                 // Html report
                 if (ReportFile.Length > 0)
@@ -695,9 +695,11 @@ namespace fscrambler
             }
             catch (Exception ex)
             {
-                // The writer is closed on any failure. A report that was already started is not
-                // finished here.
+                // The writer and a report that was already started are closed on any failure,
+                // and the result tells of the failure.
                 aw.Shutdown();
+                if (ReportFile.Length > 0) html.End(true);
+                msgResult = ex.Message;
                 C3Settings.log.Write(ex.Message);
                 MessageBox.Show(ex.Message, Properties.Resources.Warning, MessageBoxButton.OK, MessageBoxImage.Hand);
             }

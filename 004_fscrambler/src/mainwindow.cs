@@ -103,7 +103,8 @@ namespace fscrambler
 		{
 			isInRun = false;
 			mProgress.Visibility = Visibility.Collapsed;
-			C3Settings.log.Write(Ready	.Text = e.Cancelled ? "Cancelled" : proj.msgResult);
+			// A run that failed shows and logs its error.
+			C3Settings.log.Write(Ready	.Text = e.Error != null ? e.Error.Message : e.Cancelled ? "Cancelled" : proj.msgResult);
 			// The run state has changed, so commands such as Start and Break are checked again.
 			CommandManager.InvalidateRequerySuggested();
 			// The demo limit notice is shown once, after the first finished run.

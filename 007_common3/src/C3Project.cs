@@ -55,11 +55,15 @@ namespace common3
 		}
 
 		/// <summary>
-		/// Saves the project; isNew when the file is not the one the project came from.
+		/// Saves the project; isNew when the file is not the one the project came from. Returns ""
+		/// when it could not be saved.
 		/// </summary>
 		public string Save(string file, bool isNew)
 		{
-			return ProjectFile = DoSave(file, isNew);
+			string saved = DoSave(file, isNew);
+			if (saved.Length > 0)
+				ProjectFile = saved;
+			return saved;
 		}
 
 		protected abstract string DoSave(string FileName, bool IsNew);

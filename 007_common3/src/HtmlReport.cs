@@ -94,15 +94,17 @@ namespace common3
 
 		/// <summary>
 		/// Closes a table still open and the page; with footer, the page ends with the name and
-		/// version of the program that wrote it.
+		/// version of the program that wrote it. A report that is not open is left as it is.
 		/// </summary>
 		public void End(bool footer)
 		{
+			if (sw == null) return;
 			TableEnd();
 			if (footer)
 				sw.WriteLine("<hr><p><small>{0} {1}</small></p>", WebUtility.HtmlEncode(C3Settings.log.title), C3Settings.log.asmb.Version);
 			sw.WriteLine("</body></html>");
 			sw.Close();
+			sw = null;
 		}
 
 		/// <summary>
