@@ -24,8 +24,11 @@ public class TemplateTests
 		Assert.Contains("q", opt);
 		foreach (string v in Engine.Column(20, "(NNN)-#"))
 			Assert.Equal(v.Substring(0, 3), v.Substring(4));
-		foreach (string[] row in Engine.Rows(10, "NN", "@1/@'Column1'", "@@1"))
+		foreach (string[] row in Engine.Rows(10, "NN", "@1/@'Column1'", "@@1", "@1x"))
+		{
 			Assert.Equal(row[0] + "/" + row[0], row[1]);
+			Assert.Equal(row[0] + "x", row[3]);
+		}
 		string[][] rows = Engine.Rows(5, "NNNN", "@@1");
 		for (int r = 1; r < rows.Length; r++) Assert.Equal(rows[r - 1][0], rows[r][1]);
 	}
@@ -113,6 +116,10 @@ public class TemplateTests
 		File.WriteAllLines(file, new[] { "one,1", "two,2", "N{=2}" });
 		Assert.Equal(new[] { "one,1", "two,2", "N{=2}", "one,1" }, Engine.Column(4, "$file(" + file + ",1)"));
 		AllMatch(@"one,1|two,2|\d\d", Engine.Column(20, "$file(" + file + ",0,1)"));
+		File.WriteAllLines(file, new[] { "$Inc(5)", "$Lib(Colors)" });
+		string[] masks = Engine.Column(4, "$file(" + file + ",1,1)");
+		Assert.Equal(new[] { "5", "6" }, new[] { masks[0], masks[2] });
+		AllMatch(@"\D+", new[] { masks[1], masks[3] });
 		File.WriteAllLines(file, new[] { "one;1", "two;2" });
 		foreach (string[] r in Engine.Rows(10, "$FileGroup(3," + file + ",;)", "$Group(3,2)"))
 			Assert.Equal(r[0] == "one" ? "1" : "2", r[1]);
@@ -122,6 +129,7 @@ public class TemplateTests
 		AllMatch(@"[A-Z]{2}|\d\d", ifr);
 		Assert.InRange(ifr.Count(v => char.IsLetter(v[0])), 30, 90);
 		AllMatch("", Engine.Column(10, "$Ifr(0,x)"));
+		AllMatch("[1-3]", Engine.Column(10, "$Ifr(100,$RInt(1,3),x)"));
 		string blobs = Path.Combine(Engine.Dir, "blobs");
 		Directory.CreateDirectory(blobs);
 		File.WriteAllText(Path.Combine(blobs, "a.bin"), "a");

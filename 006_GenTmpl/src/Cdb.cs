@@ -85,11 +85,11 @@ public class CDB
 		}
 	}
 
-	// disconnect MS SQL database. For other databases there is no need to disconnect
+	// disconnect the database
 	public void Disconnect()
 	{
-		// Only MS SQL connections are closed here; Oracle and OleDb connections stay open, and
-		// cinfo must have been set by Connect first.
-		if (cinfo.dbType == ConnInfo.DBType.MS_SQL) if (db.State != ConnectionState.Closed) db.Close();
+		// Every provider's connection is closed here, so a desktop file is not left locked; Connect
+		// must have opened one first.
+		if (db.State != ConnectionState.Closed) db.Close();
 	}
 }

@@ -131,8 +131,8 @@ public sealed class Mask
             sList += templ[idx];
             idx++;
         }
-        // This index is not bounds-checked, so a template that ends inside "{digits" throws
-        // IndexOutOfRangeException instead of a GenException.
+        // A template that ends inside "{digits" is an error.
+        if (idx >= nTempl) throw new GenException("Repeater", "Parser expects '}' after repeat count.", 13);
         if (templ[idx] == '}')
         {
             Int32 max = 0;
@@ -156,6 +156,7 @@ public sealed class Mask
                 sList2 += templ[idx];
                 idx++;
             }
+            if (idx >= nTempl) throw new GenException("Repeater", "Parser expects '}' after repeat count.", 13);
             if (templ[idx] != '}') return 1;
 
             Int32 min = 0;
@@ -200,9 +201,6 @@ public sealed class Mask
 
     private String Column(String templ, ref Int32 idx, ref String fmt)
     {
-        // Returns nothing when no columns are registered, so standalone masks such as the one in
-        // FileData ignore column references.
-        if (valsP.Count == 0) return "";
         Boolean preValue = false;
         Int32 nTempl = templ.Length, i;
 
@@ -225,6 +223,9 @@ public sealed class Mask
                 sList += templ[i];
             }
             idx = i;
+            // A reference gives nothing when no columns are registered, so standalone masks such
+            // as the ones in FileData ignore it.
+            if (valsP.Count == 0) return "";
             for (i = 0; i < arr.Count; i++)
             {
                 if (sList == arr[i].ToString())
@@ -242,11 +243,12 @@ public sealed class Mask
             {
                 String sList = c.ToString();
                 // Moves idx past the digits and then back one, so the loop's own increment in
-                // Value lands on the first character after the number. At the end of the template
-                // idx is not moved back, because the digit is already the last character.
+                // Value lands on the first character after the number. When the digits end the
+                // template, idx is not moved back, because the digit is already the last character.
                 while (idx + 1 < templ.Length && Char.IsDigit(templ[++idx]))
                     sList += templ[idx];
-                if (idx + 1 < templ.Length) idx--;
+                if (!Char.IsDigit(templ[idx])) idx--;
+                if (valsP.Count == 0) return "";
                 // Convert.ToInt16 throws OverflowException above 32767. "@0" is not found, as a
                 // number past the last column is not.
                 Int32 col = Convert.ToInt16(sList) - 1;
@@ -299,8 +301,8 @@ public sealed class Mask
     }
     /// <summary>
     /// Parses "$name(args)". Top-level commas split the arguments. Nested parentheses are kept
-    /// inside an argument; only its outer spaces and brackets are trimmed. `part` keeps the raw
-    /// argument text for "$$(...)" expressions.
+    /// inside an argument; only its outer spaces, and brackets around the whole of it, are
+    /// trimmed. `part` keeps the raw argument text for "$$(...)" expressions.
     /// </summary>
     private String Function(String templ, ref Int32 idx, ref String fmt, out Precompiled oneP)
     {
@@ -337,6 +339,7 @@ public sealed class Mask
                     if (par.Length > 0)
                     {
                         par = par.Trim(' ');
+                        if (par.StartsWith("(") && par.EndsWith(")")) par = par.Substring(1, par.Length - 2);
                         list.Add(par);
                     }
                     break;
@@ -347,8 +350,8 @@ public sealed class Mask
             }
             if (c == ',' && level == 1)
             {
-                par = par.TrimStart(' ', '(');
-                par = par.TrimEnd(' ', ')');
+                par = par.Trim(' ');
+                if (par.StartsWith("(") && par.EndsWith(")")) par = par.Substring(1, par.Length - 2);
                 list.Add(par);
                 par = "";
                 part += c;
@@ -1061,16 +1064,16 @@ sealed class FileData : IGenerator
     private Boolean FileSeq;
     private Boolean isMask;
     private Int32 CurVal;
-    private Mask mask;
+    private List<Mask> masks = new List<Mask>();
 
     /// <summary>
     /// file(path, sequential, mask). Loads every line of the file. Sequential mode cycles through
     /// the lines in order, otherwise a line is picked at random; with the mask flag each line is
-    /// evaluated as a template.
+    /// evaluated as a template, by a mask of its own that keeps that line's generators.
     /// </summary>
     public override void Initialize(ArgList list, IDB_API dbDef)
     {
-        mask = null;
+        masks.Clear();
         isInited = false;
         Int32 nList = list.Count;
         if (nList < 1) throw new GenException("FileData", GenTmpl.GenTmpl.NEED_1_PARAM, 1200);
@@ -1099,9 +1102,13 @@ sealed class FileData : IGenerator
         }
         if (isMask)
         {
-            mask = new Mask();
-            mask.Initialize("", 0);
-            mask.SetConnection(dbDef);
+            foreach (String line in Vals)
+            {
+                Mask mask = new Mask();
+                mask.Initialize("", 0);
+                mask.SetConnection(dbDef);
+                masks.Add(mask);
+            }
         }
 
         // An empty file leaves the generator returning "" and avoids a modulo by zero in Value.
@@ -1111,18 +1118,19 @@ sealed class FileData : IGenerator
     {
         if (!isInited) return "";
         String sep = "";
-        String sv = Vals[FileSeq ? CurVal : Mask.rand.Next(Vals.Count)];
+        Int32 k = FileSeq ? CurVal : Mask.rand.Next(Vals.Count);
+        String sv = Vals[k];
         CurVal = (CurVal + 1) % Vals.Count;
         if (isMask)
         {
-            sv = mask.Value(-1, sv, ref sep);
-            mask.EndOfRow();
+            sv = masks[k].Value(-1, sv, ref sep);
+            masks[k].EndOfRow();
         }
         return sv;
     }
     private void Clear()
     {
-        if (mask != null)
+        foreach (Mask mask in masks)
         {
             mask.Terminate();
         }

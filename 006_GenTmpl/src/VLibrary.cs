@@ -127,151 +127,165 @@ public static class VLibrary
 	{
 		string fn = Path.Combine(dir, "index.txt");
 		TextWriter tw = new StreamWriter(fn);
-		for (int i = 0; i < index.Count; i++)
+		try
 		{
-			IndexItem item = index[i];
-			if (item.Table.Length == 0)
+			for (int i = 0; i < index.Count; i++)
 			{
-				continue;
-			}
-			// Spaces become underscores both in the stored index item and in the file name, so
-			// later exports see the changed name.
-			string table = item.Table = item.Table.Replace(' ', '_');
-			string columns = "";
-			int numcols = 0;
-
-			if (item.IsTable)
-			{
-				TextWriter tw2 = new StreamWriter(Path.Combine(dir, table + ".txt"));
-
-				uint parID = item.ID;
-				List<string> list = new List<string>();
-				// Relies on the index being ordered by ID with a table's columns right after it;
-				// the scan stops at the first row with another parent and steps back one so the
-				// outer loop sees that row.
-				while (++i < index.Count)
+				IndexItem item = index[i];
+				if (item.Table.Length == 0)
 				{
-					IndexItem item2 = index[i];
-					if (item2.Parent != parID)
-					{
-						i--;
-						break;
-					}
-					list.Add(item2.Column);
-					if (columns.Length > 0)
-					{
-						columns += ",";
-					}
-					columns += item2.Column;
-					numcols++;
+					continue;
 				}
-				VAL_MATRIX res = new VAL_MATRIX();
-				LoadLists(table, list, ref res);
+				// Spaces become underscores both in the stored index item and in the file name, so
+				// later exports see the changed name.
+				string table = item.Table = item.Table.Replace(' ', '_');
+				string columns = "";
+				int numcols = 0;
 
-				foreach (List<string> line in res)
+				if (item.IsTable)
 				{
-					for (int j = 0; j < list.Count; j++)
+					uint parID = item.ID;
+					List<string> list = new List<string>();
+					// Relies on the index being ordered by ID with a table's columns right after it;
+					// the scan stops at the first row with another parent and steps back one so the
+					// outer loop sees that row.
+					while (++i < index.Count)
 					{
-						// Each row is written as one "column,value" line per column, so a table
-						// with 3 columns and 2 rows gives 6 lines.
-						tw2.WriteLine(list[j] + "," + line[j]);
+						IndexItem item2 = index[i];
+						if (item2.Parent != parID)
+						{
+							i--;
+							break;
+						}
+						list.Add(item2.Column);
+						if (columns.Length > 0)
+						{
+							columns += ",";
+						}
+						columns += item2.Column;
+						numcols++;
 					}
-				}
-				tw2.Close();
-			}
+					VAL_MATRIX res = new VAL_MATRIX();
+					// A table that cannot be read stops the export before its file is made.
+					if (!LoadLists(table, list, ref res))
+						throw new GenException("VLibrary", String.Format(GenTmpl.GenTmpl.CANT_LOAD_LIB, table), 1500);
+					TextWriter tw2 = new StreamWriter(Path.Combine(dir, table + ".txt"));
 
-			tw.Write(table);
-			if (numcols > 0)
-			{
-				// Only tables get a column count and a hidden flag; groups and columns get just
-				// their name.
-				tw.WriteLine("," + numcols.ToString() + "," + (item.IsHidden ? "1" : "0"));
-			}
-			else
-			{
-				tw.WriteLine("");
+					foreach (List<string> line in res)
+					{
+						for (int j = 0; j < list.Count; j++)
+						{
+							// Each row is written as one "column,value" line per column, so a table
+							// with 3 columns and 2 rows gives 6 lines.
+							tw2.WriteLine(list[j] + "," + line[j]);
+						}
+					}
+					tw2.Close();
+				}
+
+				tw.Write(table);
+				if (numcols > 0)
+				{
+					// Only tables get a column count and a hidden flag; groups and columns get just
+					// their name.
+					tw.WriteLine("," + numcols.ToString() + "," + (item.IsHidden ? "1" : "0"));
+				}
+				else
+				{
+					tw.WriteLine("");
+				}
 			}
 		}
-		tw.Close();
+		finally
+		{
+			tw.Close();
+		}
 	}
 	public static void ExportToXML(string file)
 	{
 		XmlTextWriter tw = new XmlTextWriter(file, null);
-		tw.Formatting = Formatting.Indented;
-		tw.WriteStartDocument();
-		tw.WriteStartElement("Library");
-		bool was_groups = false;
-		for (int i = 0; i < index.Count; i++)
+		try
 		{
-			IndexItem item = index[i];
-			if (item.Table.Length == 0)
+			tw.Formatting = Formatting.Indented;
+			tw.WriteStartDocument();
+			tw.WriteStartElement("Library");
+			bool was_groups = false;
+			for (int i = 0; i < index.Count; i++)
 			{
-				continue;
-			}
-			item.Table = item.Table.Replace(' ', '_');
-			// A new top-level item closes the open group element, but only when the previous
-			// top-level item was a group.
-			if (i > 0 && item.Parent == 0)
-			{
-				if (was_groups)
+				IndexItem item = index[i];
+				if (item.Table.Length == 0)
 				{
-					tw.WriteEndElement();
+					continue;
 				}
-			}
-			string table = item.Table;
-			string columns = "";
-
-			// Index names become element names, so a name that is not a valid XML name makes the
-			// writer throw.
-			tw.WriteStartElement(table);
-			if (item.Parent == 0)
-			{
-				was_groups = !item.IsTable;
-			}
-
-
-			if (item.IsTable)
-			{
-				uint parID = item.ID;
-				List<string> list = new List<string>();
-				while (++i < index.Count)
+				item.Table = item.Table.Replace(' ', '_');
+				// A new top-level item closes the open group element, but only when the previous
+				// top-level item was a group.
+				if (i > 0 && item.Parent == 0)
 				{
-					// Reuses item for the child rows, so after this loop it no longer holds the
-					// table.
-					item = index[i];
-					if (item.Parent != parID)
+					if (was_groups)
 					{
-						i--;
-						break;
-					}
-					list.Add(item.Column);
-					if (columns.Length > 0)
-					{
-						columns += ",";
-					}
-					columns += item.Column;
-				}
-				VAL_MATRIX res = new VAL_MATRIX();
-				LoadLists(table, list, ref res);
-
-				tw.WriteAttributeString("Columns", columns);
-				foreach (List<string> line in res)
-				{
-					for (int j = 0; j < list.Count; j++)
-					{
-						tw.WriteStartElement(list[j]);
-						tw.WriteString(line[j]);
 						tw.WriteEndElement();
 					}
 				}
+				string table = item.Table;
+				string columns = "";
+
+				// Index names become element names, so a name that is not a valid XML name makes the
+				// writer throw, and the file is closed as it stands.
+				tw.WriteStartElement(table);
+				if (item.Parent == 0)
+				{
+					was_groups = !item.IsTable;
+				}
+
+
+				if (item.IsTable)
+				{
+					uint parID = item.ID;
+					List<string> list = new List<string>();
+					while (++i < index.Count)
+					{
+						// Reuses item for the child rows, so after this loop it no longer holds the
+						// table.
+						item = index[i];
+						if (item.Parent != parID)
+						{
+							i--;
+							break;
+						}
+						list.Add(item.Column);
+						if (columns.Length > 0)
+						{
+							columns += ",";
+						}
+						columns += item.Column;
+					}
+					VAL_MATRIX res = new VAL_MATRIX();
+					if (!LoadLists(table, list, ref res))
+						throw new GenException("VLibrary", String.Format(GenTmpl.GenTmpl.CANT_LOAD_LIB, table), 1500);
+
+					tw.WriteAttributeString("Columns", columns);
+					foreach (List<string> line in res)
+					{
+						for (int j = 0; j < list.Count; j++)
+						{
+							tw.WriteStartElement(list[j]);
+							tw.WriteString(line[j]);
+							tw.WriteEndElement();
+						}
+					}
+					tw.WriteEndElement();
+				}
+			}
+			if (was_groups)
+			{
 				tw.WriteEndElement();
 			}
-		}
-		if (was_groups)
-		{
 			tw.WriteEndElement();
 		}
-		tw.WriteEndElement();
-		tw.Close();
+		finally
+		{
+			tw.Close();
+		}
 	}
 }

@@ -107,6 +107,8 @@ namespace GenTmpl
 		{
 			Lexema();
 
+			// An empty lexeme means the input ended where an operand was expected.
+			if (lex.Length == 0) throw new GenException("Expression.factor", "Parser expects operand.", 14);
 			if (lex[LexIdx] == '(')
 			{
 				expr();
