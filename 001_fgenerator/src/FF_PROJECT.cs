@@ -288,12 +288,13 @@ protected override string DoSave(string FileName, bool IsNew)
     }
     catch (Exception x)
     {
-        // On failure the partially written file is deleted. IsUnsaved keeps its value, so the
-        // project still counts as unsaved.
+        // On failure the partially written file is deleted and no file is returned. IsUnsaved
+        // keeps its value, so the project still counts as unsaved.
         if (sw != null) sw.Close();
         if (File.Exists(FileName))
             File.Delete(FileName);
         MessageBox.Show(x.ToString(), x.Message);
+        return "";
     }
     return FileName;
 }
@@ -303,9 +304,8 @@ protected override string DoLoad(string FileName)
     {
         if (xmlgen == null)
             xmlgen = new XmlSerializer(typeof(PrData));
-        StreamReader sr = new StreamReader(FileName);
-        data = (PrData)xmlgen.Deserialize(sr);
-        sr.Close();
+        using (StreamReader sr = new StreamReader(FileName))
+            data = (PrData)xmlgen.Deserialize(sr);
         AddToRecent(FileName, "ffgen", "RightFileGen");
         IsUnsaved = false;
 
@@ -366,7 +366,8 @@ public void Run(BackgroundWorker bgw)
     // An empty output name stops the run before any file is opened.
     if (FileName.Length == 0)
     {
-        MessageBox.Show("You must specify correct output file name", Properties.Resources.Warning, MessageBoxButton.OK, MessageBoxImage.Hand);
+        msgResult = "You must specify correct output file name";
+        MessageBox.Show(msgResult, Properties.Resources.Warning, MessageBoxButton.OK, MessageBoxImage.Hand);
         return;
     }
     if (data.nRows > 0)
@@ -382,148 +383,162 @@ public void Run(BackgroundWorker bgw)
             msgResult = w.errorText;
             return;
         }
-        // The row count is capped at 50, and the cap is written back into the project data.
-        if (data.nRows > 50)
+        // The output file is closed, whatever stops the run.
+        try
         {
-            data.nRows = 50;
-        }
-        DateTime t1 = DateTime.Now;
-        string x = "";
-        string colSep;
-
-        switch (data.fmt)
-        {
-           // FF_FIXED takes the default tab here, but the fixed-width path never appends colSep.
-           case OutFileFormat.FF_TAB: default: colSep = "\t"; break;
-           case OutFileFormat.FF_CSV: colSep = ","; break;
-           case OutFileFormat.FF_CUSTOM: colSep = data.sColSeparator; break;
-        }
-
-        long r;
-        long totalSize = 0;
-        // Progress is reported every part rows, one percent of the total. For 1000 rows that is
-        // every 10 rows. Below 100 rows the division gives 0, so part is raised to 1 and progress
-        // is reported on every row. This also keeps the modulo below from dividing by zero.
-        long part = data.nRows / 100;
-        if (part == 0) part = 1;
-
-        StringBuilder buf = new StringBuilder(0x10000);
-
-        GeneratorOptions opt = new GeneratorOptions();
-        widths.Clear();
-
-        // A header is never written into a file that is being appended to and already exists, so
-        // rows already in it are not followed by a second header.
-        bool bWriteHeader = UseColumnHeader;
-        if (bWriteHeader && AppendMode && File.Exists(FileName))
-            bWriteHeader = false;
-
-        for (int i = 0; i < data.items.Count; i++)
-        {
-            mask.AddColumn(data.items[i].Name);
-            if (data.fmt == OutFileFormat.FF_FIXED)
+            // The row count is capped at 50, and the cap is written back into the project data.
+            if (data.nRows > 50)
             {
-                // Each column's options start empty, so no option of an earlier column is taken.
-                opt = new GeneratorOptions();
-                GeneratorSet.OptionsByPattern(data.items[i].Pattern, ref opt);
-
-                switch (data.items[i].Type)
-                {
-                    case "String":
-                        // String width comes from the Size text. Convert.ToInt16 throws on
-                        // non-numeric text or on values above 32767.
-                        widths.Add(Convert.ToInt16(data.items[i].Size));
-                        break;
-                    case "Date":
-                    case "Time":
-                        // A pattern without a format writes the engine's default one.
-                        widths.Add(opt.Format.Length > 0 ? opt.Format.Length : (data.items[i].Type == "Date" ? "DD.MM.YYYY" : "HH:MM:SS").Length);
-                        break;
-                    case "Integer":
-                    case "Number":
-                        // A pattern without a whole upper bound, such as "$RInt()", counts as 0.
-                        long maxval;
-                        Int64.TryParse(opt.nTo, out maxval);
-                        if (maxval == 0)
-                            widths.Add(10);
-                        else
-                            widths.Add(1 + (int)Math.Log10(maxval));
-
-                        // An explicit width from the pattern options can only widen the column,
-                        // never narrow it below the digit count.
-                        int width = opt.Width.Length > 0 ? Convert.ToInt32(opt.Width) : 0;
-                        if (width > widths[i])
-                            widths[i] = width;
-                        break;
-                }
-
-                // The header name must fit as well, so a long column name widens the column.
-                if (data.items[i].Name.Length > widths[i])
-                    widths[i] = data.items[i].Name.Length;
+                data.nRows = 50;
             }
-            else
+            DateTime t1 = DateTime.Now;
+            string x = "";
+            string colSep;
+
+            switch (data.fmt)
             {
-                // In delimited formats, separators go only between header cells. Fixed width
-                // relies on padding and has no separator.
-                if (i > 0 && bWriteHeader)
-                    buf.Append(colSep);
+               // FF_FIXED takes the default tab here, but the fixed-width path never appends colSep.
+               case OutFileFormat.FF_TAB: default: colSep = "\t"; break;
+               case OutFileFormat.FF_CSV: colSep = ","; break;
+               case OutFileFormat.FF_CUSTOM: colSep = data.sColSeparator; break;
             }
-            if (bWriteHeader)
-                buf.Append(Pad(i, data.items[i].Name));
-        }
-        if (bWriteHeader)
-            buf.Append("\r\n");
 
-        for (r = 0; r < data.nRows; r++)
-        {
-            if (bgw != null && bgw.CancellationPending)
-            {
-                w.Shutdown();
-                return;
-            }
-            if (bgw != null && r % part == 0)
-                bgw.ReportProgress((int)(r * 100 / data.nRows));
+            long r;
+            long totalSize = 0;
+            // Progress is reported every part rows, one percent of the total. For 1000 rows that is
+            // every 10 rows. Below 100 rows the division gives 0, so part is raised to 1 and progress
+            // is reported on every row. This also keeps the modulo below from dividing by zero.
+            long part = data.nRows / 100;
+            if (part == 0) part = 1;
+
+            StringBuilder buf = new StringBuilder(0x10000);
+
+            GeneratorOptions opt = new GeneratorOptions();
+            widths.Clear();
+
+            // A header is never written into a file that is being appended to and already exists, so
+            // rows already in it are not followed by a second header.
+            bool bWriteHeader = UseColumnHeader;
+            if (bWriteHeader && AppendMode && File.Exists(FileName))
+                bWriteHeader = false;
 
             for (int i = 0; i < data.items.Count; i++)
             {
+                mask.AddColumn(data.items[i].Name);
                 if (data.fmt == OutFileFormat.FF_FIXED)
-                    buf.Append(Pad(i, mask.Value(i, data.items[i].Pattern, ref x)));
+                {
+                    // Each column's options start empty, so no option of an earlier column is taken.
+                    opt = new GeneratorOptions();
+                    GeneratorSet.OptionsByPattern(data.items[i].Pattern, ref opt);
+
+                    switch (data.items[i].Type)
+                    {
+                        case "String":
+                            // String width comes from the Size text. Convert.ToInt16 throws on
+                            // non-numeric text or on values above 32767.
+                            widths.Add(Convert.ToInt16(data.items[i].Size));
+                            break;
+                        case "Date":
+                        case "Time":
+                            // A pattern without a format writes the engine's default one.
+                            widths.Add(opt.Format.Length > 0 ? opt.Format.Length : (data.items[i].Type == "Date" ? "DD.MM.YYYY" : "HH:MM:SS").Length);
+                            break;
+                        case "Integer":
+                        case "Number":
+                            // A pattern without a whole upper bound, such as "$RInt()", counts as 0.
+                            long maxval;
+                            Int64.TryParse(opt.nTo, out maxval);
+                            if (maxval == 0)
+                                widths.Add(10);
+                            else
+                                widths.Add(1 + (int)Math.Log10(maxval));
+
+                            // An explicit width from the pattern options can only widen the column,
+                            // never narrow it below the digit count.
+                            int width = opt.Width.Length > 0 ? Convert.ToInt32(opt.Width) : 0;
+                            if (width > widths[i])
+                                widths[i] = width;
+                            break;
+                        default:
+                            // Any other type, such as an imported one, takes the width of a number
+                            // without an upper bound.
+                            widths.Add(10);
+                            break;
+                    }
+
+                    // The header name must fit as well, so a long column name widens the column.
+                    if (data.items[i].Name.Length > widths[i])
+                        widths[i] = data.items[i].Name.Length;
+                }
                 else
                 {
-                    if (i > 0)
+                    // In delimited formats, separators go only between header cells. Fixed width
+                    // relies on padding and has no separator.
+                    if (i > 0 && bWriteHeader)
                         buf.Append(colSep);
-                    buf.Append(mask.Value(i, data.items[i].Pattern, ref x));
+                }
+                if (bWriteHeader)
+                    buf.Append(Pad(i, data.items[i].Name));
+            }
+            if (bWriteHeader)
+                buf.Append("\r\n");
+
+            for (r = 0; r < data.nRows; r++)
+            {
+                if (bgw != null && bgw.CancellationPending)
+                {
+                    w.Shutdown();
+                    return;
+                }
+                if (bgw != null && r % part == 0)
+                    bgw.ReportProgress((int)(r * 100 / data.nRows));
+
+                for (int i = 0; i < data.items.Count; i++)
+                {
+                    if (data.fmt == OutFileFormat.FF_FIXED)
+                        buf.Append(Pad(i, mask.Value(i, data.items[i].Pattern, ref x)));
+                    else
+                    {
+                        if (i > 0)
+                            buf.Append(colSep);
+                        buf.Append(mask.Value(i, data.items[i].Pattern, ref x));
+                    }
+                }
+                buf.Append("\r\n");
+                mask.EndOfRow();
+            
+                // The buffer is flushed once it reaches 512 * 96 = 49152 characters. totalSize counts
+                // whole kilobytes per flush, so a 1500-character tail adds only 1.
+                if (buf.Length >= 512 * 96)
+                {
+                    w.Write(buf);
+                    totalSize += buf.Length / 1024;
+                    if (r > 50)
+                        break;
+                    buf = new StringBuilder(0x10000);
                 }
             }
-            buf.Append("\r\n");
-            mask.EndOfRow();
-            
-            // The buffer is flushed once it reaches 512 * 96 = 49152 characters. totalSize counts
-            // whole kilobytes per flush, so a 1500-character tail adds only 1.
-            if (buf.Length >= 512 * 96)
+            if (buf.Length > 0)
             {
                 w.Write(buf);
                 totalSize += buf.Length / 1024;
-                if (r > 50)
-                    break;
-                buf = new StringBuilder(0x10000);
             }
+
+            TimeSpan tm = DateTime.Now - t1;
+
+            w.Shutdown();
+
+            // Speeds are computed only when some time has elapsed, which avoids dividing by zero.
+            string sp = tm.TotalMilliseconds > 0 ? String.Format("  {0:N0} rows/sec.", (data.nRows * 1000.0) / tm.TotalMilliseconds) : "";
+            string sk = tm.TotalMilliseconds > 0 ? String.Format(", {0:N0} Kb/sec.", (totalSize * 1000.0) / tm.TotalMilliseconds) : "";
+
+            msgResult = String.Format("Done. {0} rows.{1}{2}", data.nRows, sp, sk);
         }
-        if (buf.Length > 0)
+        catch
         {
-            w.Write(buf);
-            totalSize += buf.Length / 1024;
+            w.Shutdown();
+            throw;
         }
-
-        TimeSpan tm = DateTime.Now - t1;
-
-        w.Shutdown();
-
-        // Speeds are computed only when some time has elapsed, which avoids dividing by zero.
-        string sp = tm.TotalMilliseconds > 0 ? String.Format("  {0:N0} rows/sec.", (data.nRows * 1000.0) / tm.TotalMilliseconds) : "";
-        string sk = tm.TotalMilliseconds > 0 ? String.Format(", {0:N0} Kb/sec.", (totalSize * 1000.0) / tm.TotalMilliseconds) : "";
-
-        msgResult = String.Format("Done. {0} rows.{1}{2}", data.nRows, sp, sk);
     }
 }
 
