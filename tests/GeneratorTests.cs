@@ -38,6 +38,7 @@ public class GeneratorTests
 	[InlineData("Random String", "$Unique(A{5:10})")]
 	[InlineData("Full Name", "$Unique($Lib(FullNames))")]
 	[InlineData("ZIP Code", "$Unique(NNNNN)")]
+	[InlineData("Phone", "$Unique(\\(NNN\\) NNN NNNN)")]
 	public void OptionsComeFromAndGoBackToThePattern(string generator, string pattern)
 	{
 		pattern = pattern.Replace("LOCAL", C3Globals.LocalTimeFormat());

@@ -119,7 +119,7 @@ namespace gencommon
             set
             {
                 short val;
-                if (value.Length > 0 && !short.TryParse(value, out val))
+                if (value.Length > 0 && (!short.TryParse(value, out val) || val < 0))
                     throw new ArgumentException("Length must be a positive integer");
                 if (_to != value)
                 {
