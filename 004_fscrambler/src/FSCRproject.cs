@@ -306,10 +306,10 @@ namespace fscrambler
 			try
             {
                 if (xmlgen == null) xmlgen = new XmlSerializer(typeof(Data));
-                using (StreamReader stm = new StreamReader(FileName))
 				// Replaces the whole Data object. The columns are rebuilt from the file, so mask
 				// registration and change handlers must be attached again below.
-				data = (Data)xmlgen.Deserialize(stm);
+                using (StreamReader stm = new StreamReader(FileName))
+					data = (Data)xmlgen.Deserialize(stm);
                 for (int i = 0; i < data.columns.Count; i++)
                 {
                     // SetMask uses the position i, so generator slots follow column order.
