@@ -300,6 +300,14 @@ public sealed class Mask
         return Value(-1, list[rand.Next(list.Count)], ref sep);
     }
     /// <summary>
+    /// A function argument without its outer spaces, and without brackets around the whole of it.
+    /// </summary>
+    private static String Argument(String par)
+    {
+        par = par.Trim(' ');
+        return par.StartsWith("(") && par.EndsWith(")") ? par.Substring(1, par.Length - 2) : par;
+    }
+    /// <summary>
     /// Parses "$name(args)". Top-level commas split the arguments. Nested parentheses are kept
     /// inside an argument; only its outer spaces, and brackets around the whole of it, are
     /// trimmed. `part` keeps the raw argument text for "$$(...)" expressions.
@@ -338,9 +346,7 @@ public sealed class Mask
                 {
                     if (par.Length > 0)
                     {
-                        par = par.Trim(' ');
-                        if (par.StartsWith("(") && par.EndsWith(")")) par = par.Substring(1, par.Length - 2);
-                        list.Add(par);
+                        list.Add(Argument(par));
                     }
                     break;
                 }
@@ -350,9 +356,7 @@ public sealed class Mask
             }
             if (c == ',' && level == 1)
             {
-                par = par.Trim(' ');
-                if (par.StartsWith("(") && par.EndsWith(")")) par = par.Substring(1, par.Length - 2);
-                list.Add(par);
+                list.Add(Argument(par));
                 par = "";
                 part += c;
                 continue;
