@@ -15,14 +15,14 @@ public class CDB
 	public DbConnection db;
 	public OracleConnection oraDb;
 
-	private static Regex isIdentitfier = new Regex("^[A-Za-z_]\\w*$", RegexOptions.Compiled);
+	private static Regex isIdentifier = new Regex("^[A-Za-z_]\\w*$", RegexOptions.Compiled);
 
 	// quotes name if it is not a plain identifier
 	public static string QuotedName(string name)
 	{
 		// A name that fails the identifier pattern, e.g. "Order Date", becomes "[Order Date]";
 		// "Order_1" passes through unchanged.
-		if (isIdentitfier.IsMatch(name)) return name;
+		if (isIdentifier.IsMatch(name)) return name;
 		else return "[" + name + "]";
 	}
 

@@ -523,7 +523,7 @@ public sealed class Mask
     {
         Int32 nList = list.Count;
         Int32 Hm, Mm, Ms, Lh, Lm, Ls, Uh, Um, Us;
-        Int32 h, m, s, ms;
+        Int32 ms;
         String sh, sm, ss, sms, sTZ;
         String fmtHHMMSS = nList >= 1 && list[0] != "" ? list[0] : "HH:MM:SS";
         String sLower = nList >= 2 ? list[1] : "00:00:00";
@@ -560,14 +560,11 @@ public sealed class Mask
         else if (Hm == Uh && Mm == Um) Ms = rand.Next(1 + Us);
         else Ms = rand.Next(60);
 
-        h = Hm;
-        m = Mm;
-        s = Ms;
         ms = rand.Next(1000);
-        sAmpm = h >= 12 ? "PM" : "AM";
-        sh = String.Format("{0:D2}", isAmPm ? (h + 11) % 12 + 1 : h);
-        sm = String.Format("{0:D2}", m);
-        ss = String.Format("{0:D2}", s);
+        sAmpm = Hm >= 12 ? "PM" : "AM";
+        sh = String.Format("{0:D2}", isAmPm ? (Hm + 11) % 12 + 1 : Hm);
+        sm = String.Format("{0:D2}", Mm);
+        ss = String.Format("{0:D2}", Ms);
         sms = String.Format("{0:D3}", ms);
         Boolean isTZ = fmtHHMMSS.Contains("zz");
         sTZ = "";
@@ -658,13 +655,13 @@ public sealed class Mask
 
     /// <summary>
     /// rdate(format, lower, upper). Without an upper bound the range ends 31.12.2050; without a
-    /// lower bound it starts 01.01.1970. Despite its name, ymin holds the upper year.
+    /// lower bound it starts 01.01.1970.
     /// </summary>
     private String RDate(ArgList list, ref String format)
     {
         Int32 nList = list.Count;
 
-        Int32 ymin, ylo;
+        Int32 ymax, ylo;
         Int32 mmax, mlo;
         Int32 dmax, dlo;
         Int32 y, m, d;
@@ -672,12 +669,12 @@ public sealed class Mask
         String sLower = nList >= 2 ? list[1] : "";
         String sUpper = nList >= 3 ? list[2] : "";
         Boolean isLong = ScanDate(sLower, sfmt, out dlo, out mlo, out ylo);
-        ScanDate(sUpper, sfmt, out dmax, out mmax, out ymin);
+        ScanDate(sUpper, sfmt, out dmax, out mmax, out ymax);
         format = sfmt;
 
         if (nList < 3)
         {
-            ymin = 2050;
+            ymax = 2050;
             mmax = 12;
             dmax = 31;
             if (nList < 2)
@@ -689,22 +686,22 @@ public sealed class Mask
         }
         // When the lower year is not below the upper one, the year is pinned to it and only month
         // and day vary.
-        if (ylo >= ymin)
+        if (ylo >= ymax)
         {
-            y = ymin = ylo;
+            y = ymax = ylo;
             m = mlo + (mlo >= mmax ? 0 : rand.Next(1 + mmax - mlo));
         }
         else
         {
-            y = ylo + rand.Next(1 + ymin - ylo);
+            y = ylo + rand.Next(1 + ymax - ylo);
             // When the year equals the lower year, months run from mlo to 12.
             if (y == ylo) m = mlo + rand.Next(13 - mlo);
-            else m = 1 + rand.Next(y == ymin && mmax > 0 ? mmax : 12);
+            else m = 1 + rand.Next(y == ymax && mmax > 0 ? mmax : 12);
         }
         // When the date falls in the lower bound's month, days run from dlo to the month's end, or
         // to dmax when the upper bound is in the same month.
-        if (y == ylo && m == mlo) d = dlo + rand.Next(1 + (y == ymin && m == mmax && dmax >= dlo ? dmax : DaysInMonth(m)) - dlo);
-        else if (y == ymin && m == mmax) d = 1 + (dmax > 1 ? rand.Next(dmax) : 0);
+        if (y == ylo && m == mlo) d = dlo + rand.Next(1 + (y == ymax && m == mmax && dmax >= dlo ? dmax : DaysInMonth(m)) - dlo);
+        else if (y == ymax && m == mmax) d = 1 + (dmax > 1 ? rand.Next(dmax) : 0);
         else d = 1 + rand.Next(DaysInMonth(m));
 
         String vd, vm, vy;
@@ -903,8 +900,8 @@ public sealed class Mask
         for (int k = 0; k < nrep; k++)
         {
             byte r = (byte)rand.Next(16);
-            if (r < 10) outV.Append(Convert.ToChar((int)0x30 + r));
-            else outV.Append(Convert.ToChar((int)0x41 + (r - 10)));
+            if (r < 10) outV.Append(Convert.ToChar(0x30 + r));
+            else outV.Append(Convert.ToChar(0x41 + (r - 10)));
         }
     }
     private String Expression(String expr)

@@ -25,7 +25,7 @@ namespace GenTmpl
 		}
 
 		// parser
-		private void Lexema()
+		private void Lexeme()
 		{
 			LexIdx = 0;
 			// A non-zero useback re-delivers the previous lexeme instead of reading a new one,
@@ -105,14 +105,14 @@ namespace GenTmpl
 		// evaluate simple factors
 		private void factor()
 		{
-			Lexema();
+			Lexeme();
 
 			// An empty lexeme means the input ended where an operand was expected.
 			if (lex.Length == 0) throw new GenException("Expression.factor", "Parser expects operand.", 14);
 			if (lex[LexIdx] == '(')
 			{
 				expr();
-				Lexema();
+				Lexeme();
 				// An empty lexeme means the input ended before the closing bracket.
 				if (lex.Length == 0 || lex[LexIdx] != ')') throw new GenException("Expression.factor", "Parser expects ')' after expression.", 14);
 			}
@@ -127,14 +127,14 @@ namespace GenTmpl
 							return;
 						}
 					case '-':
-						Lexema();
+						Lexeme();
 						{
 							string tmp = "", s = mask.Value(-1, lex, ref tmp);
 							Push(-new ExpOperand(s));
 							return;
 						}
 					case '+':
-						Lexema();
+						Lexeme();
 						{
 							string tmp = "", s = mask.Value(-1, lex, ref tmp);
 							Push(new ExpOperand(s));
@@ -151,7 +151,7 @@ namespace GenTmpl
 		// evaluate multiplications
 		private void morefactors()
 		{
-			Lexema();
+			Lexeme();
 			if (lex.Length > 0)
 				switch (lex[LexIdx])
 				{
@@ -187,7 +187,7 @@ namespace GenTmpl
 		// evaluate more simple operations
 		private void moreterms()
 		{
-			Lexema();
+			Lexeme();
 			if (lex.Length > 0)
 				switch (lex[LexIdx])
 				{
