@@ -704,7 +704,7 @@ public sealed class Mask
         else if (y == ymax && m == mmax) d = 1 + (dmax > 1 ? rand.Next(dmax) : 0);
         else d = 1 + rand.Next(DaysInMonth(m));
 
-        String vd, vm, vy;
+        String vd, vm;
         vd = String.Format("{0:D2}", d);
         vm = String.Format("{0:D2}", m);
         if (isLong) sfmt = sfmt.Replace("YYYY", String.Format("{0:D4}", y));
