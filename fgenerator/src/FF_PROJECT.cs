@@ -139,10 +139,10 @@ public class PrData
                     {
                         while ((pos = line.IndexOf(sep, start)) >= 0)
                         {
-                            items.Add(new ColumnDef(line.Substring(start, pos - start), "String", 0.ToString()));
+                            items.Add(new ColumnDef(line.Substring(start, pos - start), "String", "0"));
                             start = pos + 1;
                         }
-                        items.Add(new ColumnDef(line.Substring(start), "String", 0.ToString()));
+                        items.Add(new ColumnDef(line.Substring(start), "String", "0"));
                     }
                     else
                     {
@@ -177,7 +177,7 @@ public class PrData
                 int idx = line.IndexOf(sep);
                 if (idx >= 0)
                 {
-                    String name, type, size;
+                    String name, type;
                     String rest = "";
                     int next;
 
@@ -195,7 +195,7 @@ public class PrData
                     items.Add(new ColumnDef(name, type, rest));
                 }
                 else
-                    items.Add(new ColumnDef(line, "String", 0.ToString()));
+                    items.Add(new ColumnDef(line, "String", "0"));
             }
             sr.Close();
         }

@@ -62,13 +62,12 @@ namespace fgenerator
 		/// and marking the project unsaved.
 		/// </summary>
 		bool InSelection = false;
-		private FFGSettings settings { get { return (FFGSettings)sett; } }
-		private FF_PROJECT project { get { return (FF_PROJECT)proj; } }
-		GeneratorSet gens = new GeneratorSet();
+		private new FFGSettings settings { get { return (FFGSettings)sett; } }
+		private new FF_PROJECT project { get { return (FF_PROJECT)proj; } }
 
 		private void ColumnSelected(Object Sender, RoutedEventArgs e)
 		{
-			if(ColumnsList.SelectedIndex >= 0 && ColumnsList.SelectedIndex >= 0 &&
+			if(ColumnsList.SelectedIndex >= 0 &&
 				GeneratorName.SelectedIndex >= 0)
 			{
 				InSelection = true;
@@ -183,11 +182,11 @@ namespace fgenerator
 		}
 		private void PrImport(object sender, ExecutedRoutedEventArgs e)
 		{
-			ImportProps EdIP = new ImportProps();
-			EdIP.Owner = this;
-			if(EdIP.ShowDialog() == true)
+			ImportProps dlg = new ImportProps();
+			dlg.Owner = this;
+			if(dlg.ShowDialog() == true)
 			{
-				project.ImportStructure(EdIP.FileName, EdIP.IsExample);
+				project.ImportStructure(dlg.FileName, dlg.IsExample);
 				SetTitle(true);
 			}
 		}

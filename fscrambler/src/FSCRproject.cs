@@ -543,7 +543,6 @@ namespace fscrambler
             }
 
             AWriter aw = new AWriter();
-            char splt = ColSplitter();
             try
             {
                 FileInfo fsrc = new FileInfo(SourceFile);
@@ -568,7 +567,7 @@ namespace fscrambler
                 ColumnProperties csc;
                 long nReadBytes = 0;
                 long nApproxLines = 0;
-                int podit = 0;
+                int progressStep = 0;
                 string lasterr = "";
 
                 using (StreamReader stm = new StreamReader(SourceFile))
@@ -607,11 +606,11 @@ namespace fscrambler
                         if (nLines == 25 && nReadBytes > 0)
                         {
 							nApproxLines = fsrc.Length / nReadBytes * 25;
-							// Under 100 estimated rows gives podit = 0, so no progress is reported
-							// and cancellation is never checked.
-							podit = (int)(nApproxLines/100);
+							// Under 100 estimated rows gives progressStep = 0, so no progress is
+							// reported and cancellation is never checked.
+							progressStep = (int)(nApproxLines/100);
                         }
-                        if (bgw != null && podit > 0 && (nLines % podit) == 0)
+                        if (bgw != null && progressStep > 0 && (nLines % progressStep) == 0)
                         {
 							if (bgw.CancellationPending == true)
 							{

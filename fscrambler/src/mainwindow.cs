@@ -176,7 +176,7 @@ namespace fscrambler
 					// data source was changed, re-read metadata
 					inReload = true;
 					sett.LastSourceFile = project.SourceFile;
-					((System.Configuration.ApplicationSettingsBase)sett).Save();
+					sett.Save();
 					project.ReloadColumnList();
 					inReload = false;
 				}

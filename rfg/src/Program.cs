@@ -22,9 +22,8 @@ namespace fgenerator
      if(File.Exists(a))
      {
       FF_PROJECT prj=new FF_PROJECT();
-      // Only runs the project when Load returns a non-empty result; the cast calls Load through
-      // C3Project.
-      if(((C3Project)prj).Load(a).Length>0)
+      // Only runs the project when Load returns a non-empty result.
+      if(prj.Load(a).Length>0)
       {
        Console.WriteLine("Project to execute: '{0}'...",a);
        prj.Run(null);
