@@ -4,7 +4,7 @@ using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
-/// Data sources: ConnInfo, CDB and the database generators (job J13).
+/// Data sources: ConnInfo, CDB and the database generators.
 /// </summary>
 public class DataSourceTests
 {

@@ -6,7 +6,7 @@ using gencommon;
 using Xunit;
 
 /// <summary>
-/// The File Generator's project: column editing, structure import and the row count (jobs J1, J3).
+/// The File Generator's project: column editing, structure import and the row count.
 /// </summary>
 public class FileGeneratorTests
 {

@@ -4,7 +4,7 @@ using fscrambler;
 using Xunit;
 
 /// <summary>
-/// The File Scrambler's project: the columns read from the source file and their rules (job J6).
+/// The File Scrambler's project: the columns read from the source file and their rules.
 /// </summary>
 public class FileScramblerTests
 {

@@ -8,7 +8,7 @@ using gencommon;
 using Xunit;
 
 /// <summary>
-/// The generator catalogue: GeneratorSet, GeneratorOptions and ColumnDef (job J14).
+/// The generator catalogue: GeneratorSet, GeneratorOptions and ColumnDef.
 /// </summary>
 public class GeneratorTests
 {

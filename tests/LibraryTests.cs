@@ -6,7 +6,7 @@ using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
-/// The value library: $Lib, $LibGroup and $Group, and VLibrary's index and exports (job J12).
+/// The value library: $Lib, $LibGroup and $Group, and VLibrary's index and exports.
 /// </summary>
 public class LibraryTests
 {

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Mask.Value for each construct family (job J11).
+/// Mask.Value for each construct family.
 /// </summary>
 public class TemplateTests
 {
