@@ -522,7 +522,7 @@ public sealed class Mask
     private String RTime(ArgList list, ref String format)
     {
         Int32 nList = list.Count;
-        Int32 Hm, Mm, Ms, Lh, Lm, Ls, Uh, Um, Us;
+        Int32 h, m, s, Lh, Lm, Ls, Uh, Um, Us;
         Int32 ms;
         String sh, sm, ss, sms, sTZ;
         String fmtHHMMSS = nList >= 1 && list[0] != "" ? list[0] : "HH:MM:SS";
@@ -539,32 +539,32 @@ public sealed class Mask
         // only minutes and seconds vary.
         if (Lh >= Uh)
         {
-            Hm = Uh = Lh;
-            if (Lm >= Um) Mm = Lm;
-            else Mm = Lm + rand.Next(1 + Um - Lm);
+            h = Uh = Lh;
+            if (Lm >= Um) m = Lm;
+            else m = Lm + rand.Next(1 + Um - Lm);
         }
         else
         {
             // Both bounds are inclusive: the upper hour runs to the upper minute.
-            Hm = Lh + rand.Next(1 + Uh - Lh);
-            if (Hm == Lh) Mm = Lm + rand.Next(60 - Lm);
-            else if (Hm == Uh) Mm = rand.Next(1 + Um);
-            else Mm = rand.Next(60);
+            h = Lh + rand.Next(1 + Uh - Lh);
+            if (h == Lh) m = Lm + rand.Next(60 - Lm);
+            else if (h == Uh) m = rand.Next(1 + Um);
+            else m = rand.Next(60);
         }
-        if (Hm == Lh && Mm == Lm)
+        if (h == Lh && m == Lm)
         {
             Int32 crange = 60 - Ls;
-            if (Hm == Uh && Mm == Um && Us >= Ls) crange = 1 + Us - Ls;
-            Ms = Ls + rand.Next(crange);
+            if (h == Uh && m == Um && Us >= Ls) crange = 1 + Us - Ls;
+            s = Ls + rand.Next(crange);
         }
-        else if (Hm == Uh && Mm == Um) Ms = rand.Next(1 + Us);
-        else Ms = rand.Next(60);
+        else if (h == Uh && m == Um) s = rand.Next(1 + Us);
+        else s = rand.Next(60);
 
         ms = rand.Next(1000);
-        sAmpm = Hm >= 12 ? "PM" : "AM";
-        sh = String.Format("{0:D2}", isAmPm ? (Hm + 11) % 12 + 1 : Hm);
-        sm = String.Format("{0:D2}", Mm);
-        ss = String.Format("{0:D2}", Ms);
+        sAmpm = h >= 12 ? "PM" : "AM";
+        sh = String.Format("{0:D2}", isAmPm ? (h + 11) % 12 + 1 : h);
+        sm = String.Format("{0:D2}", m);
+        ss = String.Format("{0:D2}", s);
         sms = String.Format("{0:D3}", ms);
         Boolean isTZ = fmtHHMMSS.Contains("zz");
         sTZ = "";
@@ -926,7 +926,7 @@ public sealed class Mask
     {
         UInt32 U;
         UInt32 i = 0;
-        UInt32 TempC1 = 0;
+        UInt32 crc = 0;
         Int32 k = 0;
         Int32 len = str.Length;
         if (!inited)
@@ -934,25 +934,25 @@ public sealed class Mask
             Crc32Tab = new UInt32[1024];
             for (k = 0; k < 256; k++)
             {
-                TempC1 = (UInt32)k;
+                crc = (UInt32)k;
                 for (i = 8; i > 0; i--)
                 {
-                    if ((TempC1 & 1) != 0)
-                        TempC1 = (TempC1 >> 1) ^ 0xEDB88320;
+                    if ((crc & 1) != 0)
+                        crc = (crc >> 1) ^ 0xEDB88320;
                     else
-                        TempC1 = TempC1 >> 1;
+                        crc = crc >> 1;
                 }
-                Crc32Tab[k] = TempC1;
+                Crc32Tab[k] = crc;
             }
             inited = true;
         }
-        TempC1 = 0xFFFFFFFF;
+        crc = 0xFFFFFFFF;
         for (k = 0; k < len; k++)
         {
             U = (Byte)str[k];
-            TempC1 = Crc32Tab[(byte)TempC1 ^ U & 0xff] ^ ((TempC1 >> 8) & 0x00FFFFFF);
+            crc = Crc32Tab[(byte)crc ^ U & 0xff] ^ ((crc >> 8) & 0x00FFFFFF);
         }
-        return ~TempC1;
+        return ~crc;
     }
 }
 
