@@ -392,7 +392,7 @@ public void Run(BackgroundWorker bgw)
                 data.nRows = 50;
             }
             DateTime t1 = DateTime.Now;
-            string x = "";
+            string fmt = "";
             string colSep;
 
             switch (data.fmt)
@@ -496,12 +496,12 @@ public void Run(BackgroundWorker bgw)
                 for (int i = 0; i < data.items.Count; i++)
                 {
                     if (data.fmt == OutFileFormat.FF_FIXED)
-                        buf.Append(Pad(i, mask.Value(i, data.items[i].Pattern, ref x)));
+                        buf.Append(Pad(i, mask.Value(i, data.items[i].Pattern, ref fmt)));
                     else
                     {
                         if (i > 0)
                             buf.Append(colSep);
-                        buf.Append(mask.Value(i, data.items[i].Pattern, ref x));
+                        buf.Append(mask.Value(i, data.items[i].Pattern, ref fmt));
                     }
                 }
                 buf.Append("\r\n");

@@ -564,11 +564,11 @@ namespace fscrambler
                     }
                 }
                 char csplit = ColSplitter();
-                ColumnProperties csc;
+                ColumnProperties column;
                 long nReadBytes = 0;
                 long nApproxLines = 0;
                 int progressStep = 0;
-                string lasterr = "";
+                string fmt = "";
 
                 using (StreamReader stm = new StreamReader(SourceFile))
                 {
@@ -632,23 +632,23 @@ namespace fscrambler
 						for (int i = 0; i < data.columns.Count; i++)
                         {
                             if (i > 0) sb.Append(csplit);
-                            csc = data.columns[i]; // ColumnProperties
-                            if (csc.NoScramble == true)
+                            column = data.columns[i];
+                            if (column.NoScramble == true)
                             {
                                 sb.Append(tok[i]);
                             }
                             else
                             {
                                 // m keeps the generators of the first row for the rows after
-                                // it (EndOfRow below). lasterr collects generator errors over
-                                // the whole run.
-                                string ss = m.Value(i, csc.Pattern, ref lasterr);
+                                // it (EndOfRow below). fmt takes the value's format, which the
+                                // target file does not use.
+                                string ss = m.Value(i, column.Pattern, ref fmt);
                                 sb.Append(ss);
                                 // Each scrambled cell adds one report row: the row number, the
                                 // column, and the old and new value.
                                 if (ReportFile.Length > 0)
                                 {
-                                    html.TableRow(nLines.ToString(), csc.Name, String.Format("'{0}' -> '{1}'",
+                                    html.TableRow(nLines.ToString(), column.Name, String.Format("'{0}' -> '{1}'",
                                         tok[i], ss));
                                 }
                             }
