@@ -12,7 +12,7 @@ public sealed class Mask
 {
     public static Random rand;
 
-    private List<String> arr = new List<String>();
+    private List<String> names = new List<String>();
     private List<String> valsF = new List<String>();
     private List<String> valsC = new List<String>();
     private List<String> valsP = new List<String>();
@@ -59,7 +59,7 @@ public sealed class Mask
             long l = DateTime.Now.Ticks % 536870911;
             rand = new Random(iniVal != 0 ? iniVal : Convert.ToInt32(l));
         }
-        arr.Clear();
+        names.Clear();
         valsC.Clear();
         valsP.Clear();
         valsF.Clear();
@@ -89,7 +89,7 @@ public sealed class Mask
 
     public void AddColumn(String name)
     {
-        arr.Add(name);
+        names.Add(name);
         valsC.Add("");
         valsP.Add("");
         valsF.Add("");
@@ -98,7 +98,7 @@ public sealed class Mask
     public void DelColumn(Int32 idx)
     {
 
-        if (idx < arr.Count) arr.RemoveAt(idx);
+        if (idx < names.Count) names.RemoveAt(idx);
         if (idx < valsC.Count) valsC.RemoveAt(idx);
         if (idx < valsP.Count) valsP.RemoveAt(idx);
         if (idx < valsF.Count) valsF.RemoveAt(idx);
@@ -226,12 +226,12 @@ public sealed class Mask
             // A reference gives nothing when no columns are registered, so standalone masks such
             // as the ones in FileData ignore it.
             if (valsP.Count == 0) return "";
-            for (i = 0; i < arr.Count; i++)
+            for (i = 0; i < names.Count; i++)
             {
-                if (sList == arr[i].ToString())
+                if (sList == names[i])
                 {
                     fmt = valsF[i];
-                    return (preValue ? valsP[i] : valsC[i]).ToString();
+                    return preValue ? valsP[i] : valsC[i];
                 }
             }
             throw new GenException(GenTmpl.GenTmpl.COLUMN, String.Format(GenTmpl.GenTmpl.BAD_COLUMN, sList), 103);
@@ -255,7 +255,7 @@ public sealed class Mask
                 if (col >= 0 && col < valsP.Count)
                 {
                     fmt = valsF[col];
-                    return (preValue ? valsP[col] : valsC[col]).ToString();
+                    return preValue ? valsP[col] : valsC[col];
                 }
                 else
                     throw new GenException(GenTmpl.GenTmpl.COLUMN, String.Format(GenTmpl.GenTmpl.BAD_COLUMN, sList), 103);
@@ -874,7 +874,7 @@ public sealed class Mask
         {
             db.Close();
         }
-        arr.Clear();
+        names.Clear();
         valsC.Clear();
         valsP.Clear();
         gens.Clear();
